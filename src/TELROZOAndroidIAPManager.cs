@@ -1,0 +1,6 @@
+using SA.Foundation.Patterns;
+
+
+public class TELROZOAndroidIAPManager : SA_Singleton<TELROZOAndroidIAPManager> {
+
+}
