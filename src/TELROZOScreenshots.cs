@@ -27,6 +27,18 @@ public class TELROZOScreenshots : MonoBehaviour
 
 	public static void CaptureScreenshot(int index, bool force = false)
 	{
+		bool taken = index == 0 ? took_shot0 : index == 1 ? took_shot1 : index == 2 ? took_shot2 : took_shot3;
+		if(screenshots == null || (taken && !force))
+			return;
+
+		screenshots[index] = new Texture2D(Screen.width, Screen.height);
+		switch(index)
+		{
+			case 0: took_shot0 = true; break;
+			case 1: took_shot1 = true; break;
+			case 2: took_shot2 = true; break;
+			default: took_shot3 = true; break;
+		}
 	}
 
 	public static Sprite FetchSprite(int index)

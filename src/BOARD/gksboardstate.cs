@@ -1046,7 +1046,7 @@ namespace BOARD
                 if (selected_items.Count > longest_chain)
                 {
                     longest_chain = selected_items.Count;
-                    TELROZOScreenshots.CaptureScreenshot();
+                    TELROZOScreenshots.CaptureScreenshot(0, true);
                 }
 
                 // The last tile in the chain becomes the power tile in place. It is taken off both

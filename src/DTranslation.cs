@@ -1,0 +1,4 @@
+public static class DTranslation
+{
+	public static float characterSpacing = 0f;
+}

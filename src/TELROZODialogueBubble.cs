@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TELROZODialogueBubble : MonoBehaviour
+{
+	public static int StartAtTurn;
+}

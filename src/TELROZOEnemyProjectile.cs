@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TELROZOEnemyProjectile : MonoBehaviour
+{
+	public static bool NoProjectilesFlying
+	{
+		get { return null == FindObjectOfType<TELROZOEnemyProjectile>(); }
+	}
+}
