@@ -36,6 +36,7 @@ namespace GAME
 		protected virtual void Awake()
 		{
 			Instance = this;
+			GKSIAPAndroid.init();
 			State = new mbsStateMachine<GameState>();
 			State.AddState(GameState.STARTGAME, OnSetStateSTARTGAME);
 			TELROZOLevel.LoadLevel(TELROZOLevel.selected_map);

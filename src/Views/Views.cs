@@ -8,6 +8,7 @@ public static class Views
 	{
 		BOARD.BoardView.Register();
 		Resources.Register("Prefabs/Shamus", GameSceneView.BuildShamus);
+		Resources.Register("Prefabs/CoinShop", CoinShopView.Build);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
 	}
 }

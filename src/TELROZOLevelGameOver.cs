@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TELROZOLevelGameOver : MonoBehaviour
+{
+	public static bool revive_screen_open;
+}
