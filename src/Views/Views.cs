@@ -10,6 +10,7 @@ public static class Views
 		Resources.Register("Prefabs/Shamus", GameSceneView.BuildShamus);
 		Resources.Register("Prefabs/Options", OptionsView.Build);
 		Resources.Register("Prefabs/ScreenShotsPanelPrefab", ScreenshotsPanelView.Build);
+		Resources.Register("Prefabs/CoinShop", CoinShopView.Build);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
 	}
 }
