@@ -9,5 +9,9 @@ public static class Views
 		BOARD.BoardView.Register();
 		Resources.Register("Prefabs/Shamus", GameSceneView.BuildShamus);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
+		SceneManager.RegisterScene("_1_WorldMap", WorldMapView.Build);
+		Resources.Register("Prefabs/ElementBadge", WorldMapView.BuildBadge);
+		Resources.Register("Prefabs/LevelStartGoalPrefab", WorldMapView.BuildGoal);
+		Resources.Register("Prefabs/HEquipSellPrefab", WorldMapView.BuildEquipSell);
 	}
 }

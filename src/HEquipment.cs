@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The page of the equipment list on show.
+/// </summary>
+[Serializable]
+public class HEquipmentPagination
+{
+	public int CurrentPage;
+
+	public void OnPageSelected(int page)
+	{
+		CurrentPage = page;
+	}
+}
+
+/// <summary>
+/// The equipment screen: the owned weapons, the one picked and the one equipped.
+/// </summary>
+public class HEquipment : MonoBehaviour
+{
+	public static HEquipment Instance;
+	public static DBTypes.WEAPONS equipped_weapon;
+
+	public HEquipmentPagination pagination = new HEquipmentPagination();
+	public List<DBTypes.WEAPONS> items = new List<DBTypes.WEAPONS>();
+	public DBTypes.WEAPONS selected_weapon;
+
+	void Awake()
+	{
+		Instance = this;
+		equipped_weapon = DB.WEAPONS[Inventory.SelectedWeapon];
+		SelectCategory();
+	}
+
+	public void __equipPowerup(DBTypes.WEAPONS w)
+	{
+		Inventory.SelectedWeapon = w.ID;
+		equipped_weapon = w;
+		Inventory.SaveInventory();
+	}
+
+	public void SelectWeapon(DBTypes.WEAPONS w)
+	{
+		selected_weapon = w;
+	}
+
+	/// <summary>
+	/// Lists the owned weapons from the first page.
+	/// </summary>
+	public void SelectCategory()
+	{
+		items.Clear();
+		foreach (DBTypes.WEAPONS w in DB.WEAPONS)
+		{
+			if (Inventory.Weapons.Int(w.ID) > 0)
+				items.Add(w);
+		}
+		pagination.OnPageSelected(0);
+	}
+}
