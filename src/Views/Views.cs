@@ -12,5 +12,9 @@ public static class Views
 		Resources.Register("Prefabs/ScreenShotsPanelPrefab", ScreenshotsPanelView.Build);
 		Resources.Register("Prefabs/CoinShop", CoinShopView.Build);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
+		SceneManager.RegisterScene("_1_WorldMap", WorldMapView.Build);
+		Resources.Register("Prefabs/ElementBadge", WorldMapView.BuildBadge);
+		Resources.Register("Prefabs/LevelStartGoalPrefab", WorldMapView.BuildGoal);
+		Resources.Register("Prefabs/HEquipSellPrefab", WorldMapView.BuildEquipSell);
 	}
 }
