@@ -123,6 +123,7 @@ public static class TELROZOLevel
         currentTileset = DB.TILESETS[data.Tileset];
         remainingMoves = data.Moves;
         currentScore = KillCount = TotalKills = 0;
+        TELROZOLevelVictory.gold_bonus = 0;
         isPaused = isGameOver = all_wave_enemies_killed = false;
         currentlyTargetedEnemy = null;
         PointsFromTiles = new int[6];

@@ -96,6 +96,7 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 	void Start()
 	{
+		BackButtonScanner.current_focus = Focus;
 		RegisterBackButton();
 		TELROZOStarAward.cueue = new List<TELROZOStarAward>();
 		TELROZOStarAward.busy = false;
@@ -239,6 +240,7 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 	void onSetStateShowRewardsBanner ()
 	{
+		doShowRewards();
 		SetState (eProgressState.Idle);
 	}
 
@@ -335,6 +337,7 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 		int moves_left_as_points = TELROZOLevel.remainingMoves * 1000;
 		cur_points = TELROZOLevel.currentScore;
 		cur_points += moves_left_as_points;
+		gold_bonus += moves_left_as_points;
 
 		score_text.text = cur_points.FormattedCurrency();
 
@@ -485,7 +488,6 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 		counters_completed = true;
 		star_screen_skip_button.gameObject.SetActive(false);
-		doShowRewards();
 
 		// Before we go, lets make sure we've got the proper number of stars
 		// to give the player credit for (earlier than he's suppose to get already)

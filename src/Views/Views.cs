@@ -9,5 +9,6 @@ public static class Views
 		BOARD.BoardView.Register();
 		Resources.Register("Prefabs/Shamus", GameSceneView.BuildShamus);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
+		Resources.Register("Screens/LevelVictory", LevelVictoryView.Build);
 	}
 }

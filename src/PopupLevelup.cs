@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PopupLevelup : MonoBehaviour
+{
+	public static int points_available;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TELROZOLevelLoader : MonoBehaviour
+{
+	public static bool show_text = true;
+}
