@@ -16,5 +16,6 @@ public static class Views
 		Resources.Register("Prefabs/ElementBadge", WorldMapView.BuildBadge);
 		Resources.Register("Prefabs/LevelStartGoalPrefab", WorldMapView.BuildGoal);
 		Resources.Register("Prefabs/HEquipSellPrefab", WorldMapView.BuildEquipSell);
+		Resources.Register("Screens/LevelVictory", LevelVictoryView.Build);
 	}
 }
