@@ -3,8 +3,8 @@ using UnityEngine;
 using GAME;
 
 /// <summary>
-/// The game scene: events, audio, modal background, game state, board, hero, the first wave's
-/// enemy, and the popup layers.
+/// The game scene: events, audio, modal background, game state with its powerup slots and shop,
+/// board, hero, the first wave's enemy, and the popup layers.
 /// </summary>
 public static class GameSceneView
 {
@@ -27,6 +27,7 @@ public static class GameSceneView
 		GKSGAMESTATE state = game.AddComponent<GKSGAMESTATE>();
 		EngineHost.AutoWire(state);
 		state.shop.gameObject.SetActive(false);
+		PowerupView.Build(state);
 		state.anime_speed_lines.SetActive(false);
 		state.anim_speed_line_gradient_image.transform.SetParent(state.anime_speed_lines.transform, false);
 		for (int i = 0; i < state.speed_line_gradients.Length; i++)

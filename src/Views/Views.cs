@@ -8,6 +8,8 @@ public static class Views
 	{
 		BOARD.BoardView.Register();
 		Resources.Register("Prefabs/Shamus", GameSceneView.BuildShamus);
+		Resources.Register("Prefabs/Nuke", PowerupView.BuildNuke);
+		Resources.Register("Effects/Effects", PowerupView.BuildEffects);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
 	}
 }
