@@ -11,6 +11,8 @@ public static class Views
 		Resources.Register("Prefabs/Options", OptionsView.Build);
 		Resources.Register("Prefabs/ScreenShotsPanelPrefab", ScreenshotsPanelView.Build);
 		Resources.Register("Prefabs/CoinShop", CoinShopView.Build);
+		Resources.Register("Prefabs/Nuke", PowerupView.BuildNuke);
+		Resources.Register("Effects/Effects", PowerupView.BuildEffects);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
 		SceneManager.RegisterScene("_1_WorldMap", WorldMapView.Build);
 		Resources.Register("Prefabs/ElementBadge", WorldMapView.BuildBadge);
