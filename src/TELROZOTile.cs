@@ -10,7 +10,7 @@ using DBTypes;
 /// One cell's tile: its type, grid place, selection look, infection overlays and fall. Touches
 /// are handed to the board.
 /// </summary>
-public class TELROZOTile : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerUpHandler
+public class TELROZOTile : MonoBehaviour, IPointerEnterHandler
 {
     public Image image;
     public Image overlay;
@@ -112,21 +112,9 @@ public class TELROZOTile : MonoBehaviour, IPointerDownHandler, IPointerEnterHand
             CurrentTileState = state;
     }
 
-    public void OnPointerDown(PointerEventData eventData)
-    {
-        BOARD.GKSBOARDSTATE.Instance.OnPointerDown(this);
-    }
-
     public void OnPointerEnter(PointerEventData eventData)
     {
         BOARD.GKSBOARDSTATE.Instance.OnPointerEnter(this);
-    }
-
-    /// <summary>
-    /// The board reads the release from Input in its Update.
-    /// </summary>
-    public void OnPointerUp(PointerEventData eventData)
-    {
     }
 
     public void SetTileGridPosition(int col, int row)
