@@ -16,6 +16,10 @@ public static class Inventory
     public static string SelectedWeapon { get { return PlayerPrefs.GetString("SelectedWeapon", "FISTS"); } set { PlayerPrefs.SetString("SelectedWeapon", value); } }
     public static int StagesUnlocked { get { return PlayerPrefs.GetInt("StagesUnlocked"); } set { PlayerPrefs.SetInt("StagesUnlocked", value); } }
     public static int Doubler { get { return PlayerPrefs.GetInt("Doubler"); } set { PlayerPrefs.SetInt("Doubler", value); } }
+    public static int StatPoints { get { return PlayerPrefs.GetInt("StatPoints"); } set { PlayerPrefs.SetInt("StatPoints", value); } }
+    public static int HP { get { return PlayerPrefs.GetInt("HP"); } set { PlayerPrefs.SetInt("HP", value); } }
+    public static int Attack { get { return PlayerPrefs.GetInt("Attack"); } set { PlayerPrefs.SetInt("Attack", value); } }
+    public static int Defense { get { return PlayerPrefs.GetInt("Defense"); } set { PlayerPrefs.SetInt("Defense", value); } }
     public static bool ShamusFirstVideoTut { get { return PlayerPrefs.GetInt("ShamusFirstVideoTut", 1) == 1; } set { PlayerPrefs.SetInt("ShamusFirstVideoTut", value ? 1 : 0); } }
     public static bool autoLoginGooglePlay { get { return PlayerPrefs.GetInt("autoLoginGooglePlay", 1) == 1; } set { PlayerPrefs.SetInt("autoLoginGooglePlay", value ? 1 : 0); } }
 

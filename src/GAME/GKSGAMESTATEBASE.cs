@@ -26,6 +26,7 @@ namespace GAME
 		public int[] currentAttackCount = new int[6];
 
 		protected mbsStateMachine<GameState> State;
+		TELROZOTriggers triggers;
 
 		public GameState CurrentState { get { return State.CurrentState; } }
 		public bool IsIdle { get { return State.CompareState(GameState.IDLE); } }
@@ -38,12 +39,15 @@ namespace GAME
 			Instance = this;
 			State = new mbsStateMachine<GameState>();
 			State.AddState(GameState.STARTGAME, OnSetStateSTARTGAME);
+			State.AddState(GameState.DIALOGUE, OnSetStateDIALOGUE);
 			TELROZOLevel.LoadLevel(TELROZOLevel.selected_map);
+			triggers = new TELROZOTriggers(TELROZOLevel.selected_map);
 			TELROZOScreenshots.Reset();
 		}
 
 		protected virtual void Start()
 		{
+			TELROZOEvents.Instance.onTilesHaveSettled += triggers.OnCheckTriggers;
 			SetState(GameState.STARTGAME);
 		}
 
@@ -64,6 +68,11 @@ namespace GAME
 			yield return new WaitForSeconds(start_delay);
 			GameIsUnderway = true;
 			SetState(GameState.IDLE);
+		}
+
+		void OnSetStateDIALOGUE()
+		{
+			TELROZODialogueBubble.SpawnInstance().onClose += () => SetState(GameState.IDLE);
 		}
 
 		public void OnAfterShowingGift()

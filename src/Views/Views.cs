@@ -8,6 +8,8 @@ public static class Views
 	{
 		BOARD.BoardView.Register();
 		Resources.Register("Prefabs/Shamus", GameSceneView.BuildShamus);
+		Resources.Register("Prefabs/MysteryGift", GiftPopupView.Build);
+		Resources.Register("Prefabs/DialogueBubble", DialogueBubbleView.Build);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
 	}
 }

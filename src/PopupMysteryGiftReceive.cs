@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using TMPro;
+using MBS;
+
+/// <summary>
+/// Shows a gift ("reward" and "qty"); closing it puts the gift in the inventory: coins, a weapon,
+/// a powerup, or stat points ("stat", "hp", "att", "def").
+/// </summary>
+public class PopupMysteryGiftReceive : MonoBehaviour
+{
+	public TextMeshProUGUI reward_text;
+	public GameObject top_blocker;
+	public Action onClose;
+
+	cmlData gift;
+	bool modal;
+
+	public static PopupMysteryGiftReceive SpawnInstance(cmlData gift, bool modal, bool block_top)
+	{
+		PopupMysteryGiftReceive instance = Instantiate(Resources.Load<PopupMysteryGiftReceive>("Prefabs/MysteryGift"));
+		instance.gift = gift;
+		instance.modal = modal;
+		instance.top_blocker.SetActive(block_top);
+		instance.reward_text.text = gift.Int("qty") + " x " + gift.String("reward");
+		if (modal)
+			TELROZOModalBackground.EnableModal();
+		return instance;
+	}
+
+	public void Close()
+	{
+		string reward = gift.String("reward");
+		int qty = gift.Int("qty");
+		switch (reward)
+		{
+			case "coins": Inventory.Coins += qty; break;
+			case "stat": Inventory.StatPoints += qty; break;
+			case "hp": Inventory.HP += qty; break;
+			case "att": Inventory.Attack += qty; break;
+			case "def": Inventory.Defense += qty; break;
+			default:
+				cmlData items = null != DB.WEAPONS[reward] ? Inventory.Weapons : Inventory.Stock;
+				items.Seti(reward, items.Int(reward) + qty);
+				break;
+		}
+		Inventory.SaveInventory();
+		if (modal)
+			TELROZOModalBackground.DisableModal();
+		if (null != onClose)
+			onClose();
+		Destroy(gameObject);
+	}
+}
