@@ -13,6 +13,8 @@ public static class Views
 		Resources.Register("Prefabs/CoinShop", CoinShopView.Build);
 		Resources.Register("Prefabs/Nuke", PowerupView.BuildNuke);
 		Resources.Register("Effects/Effects", PowerupView.BuildEffects);
+		Resources.Register("Prefabs/MysteryGift", GiftPopupView.Build);
+		Resources.Register("Prefabs/DialogueBubble", DialogueBubbleView.Build);
 		SceneManager.RegisterScene("_3_GameScene", GameSceneView.Build);
 		SceneManager.RegisterScene("_1_WorldMap", WorldMapView.Build);
 		Resources.Register("Prefabs/ElementBadge", WorldMapView.BuildBadge);
