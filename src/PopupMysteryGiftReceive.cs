@@ -10,21 +10,15 @@ using MBS;
 public class PopupMysteryGiftReceive : MonoBehaviour
 {
 	public TextMeshProUGUI reward_text;
-	public GameObject top_blocker;
 	public Action onClose;
 
 	cmlData gift;
-	bool modal;
 
 	public static PopupMysteryGiftReceive SpawnInstance(cmlData gift, bool modal, bool block_top)
 	{
 		PopupMysteryGiftReceive instance = Instantiate(Resources.Load<PopupMysteryGiftReceive>("Prefabs/MysteryGift"));
 		instance.gift = gift;
-		instance.modal = modal;
-		instance.top_blocker.SetActive(block_top);
 		instance.reward_text.text = gift.Int("qty") + " x " + gift.String("reward");
-		if (modal)
-			TELROZOModalBackground.EnableModal();
 		return instance;
 	}
 
@@ -45,8 +39,6 @@ public class PopupMysteryGiftReceive : MonoBehaviour
 				break;
 		}
 		Inventory.SaveInventory();
-		if (modal)
-			TELROZOModalBackground.DisableModal();
 		if (null != onClose)
 			onClose();
 		Destroy(gameObject);

@@ -10,18 +10,7 @@ public static class GameSceneView
 {
 	public static void Build()
 	{
-		GameObject events = new GameObject("Events");
-		events.AddComponent<TELROZOEvents>();
-		events.AddComponent<BackButtonScanner>();
-
-		GameObject audio = new GameObject("Audio");
-		audio.AddComponent<TELROZOAudioManager>();
-		audio.AddComponent<TELROZOAudioLoader>();
-
-		GameObject modal = new GameObject("ModalBackground");
-		modal.SetActive(false);
-		EngineHost.AutoWire(modal.AddComponent<TELROZOModalBackground>());
-		modal.SetActive(true);
+		BuildSceneServices();
 
 		GameObject game = new GameObject("GameState");
 		GKSGAMESTATE state = game.AddComponent<GKSGAMESTATE>();
@@ -49,6 +38,25 @@ public static class GameSceneView
 
 		new GameObject("PreGamePopups");
 		new GameObject("OverlayCanvas");
+	}
+
+	/// <summary>
+	/// What every scene has: events with the back key, audio and the modal background.
+	/// </summary>
+	public static void BuildSceneServices()
+	{
+		GameObject events = new GameObject("Events");
+		events.AddComponent<TELROZOEvents>();
+		events.AddComponent<BackButtonScanner>();
+
+		GameObject audio = new GameObject("Audio");
+		audio.AddComponent<TELROZOAudioManager>();
+		audio.AddComponent<TELROZOAudioLoader>();
+
+		GameObject modal = new GameObject("ModalBackground");
+		modal.SetActive(false);
+		EngineHost.AutoWire(modal.AddComponent<TELROZOModalBackground>());
+		modal.SetActive(true);
 	}
 
 	public static GameObject BuildShamus()

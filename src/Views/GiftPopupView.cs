@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The mystery gift popup: the reward text and a top blocker.
+/// The mystery gift popup: its reward text.
 /// </summary>
 public static class GiftPopupView
 {

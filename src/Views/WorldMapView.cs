@@ -11,18 +11,7 @@ public static class WorldMapView
 {
 	public static void Build()
 	{
-		GameObject events = new GameObject("Events");
-		events.AddComponent<TELROZOEvents>();
-		events.AddComponent<BackButtonScanner>();
-
-		GameObject audio = new GameObject("Audio");
-		audio.AddComponent<TELROZOAudioManager>();
-		audio.AddComponent<TELROZOAudioLoader>();
-
-		GameObject modal = new GameObject("ModalBackground");
-		modal.SetActive(false);
-		EngineHost.AutoWire(modal.AddComponent<TELROZOModalBackground>());
-		modal.SetActive(true);
+		GameSceneView.BuildSceneServices();
 
 		GameObject panel = new GameObject(eTELROZOLevelNames.Config_2_LevelStart.ToString());
 		panel.AddComponent<RectTransform>();
