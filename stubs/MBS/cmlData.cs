@@ -9,7 +9,7 @@ namespace MBS
 		private readonly List<string> keys = new List<string>();
 		private readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
-		public cmlData()
+		private cmlData()
 		{
 		}
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 public class mbsScreenFader : MonoBehaviour
 {
-	public float fade_duration = 0.5f;
 	public Action onFadedIn, onFadedOut;
 
 	private bool fading, fading_in;
@@ -25,7 +24,7 @@ public class mbsScreenFader : MonoBehaviour
 	{
 		fading = true;
 		fading_in = fade_in;
-		remaining = fade_duration;
+		remaining = 0.5f;
 	}
 
 	void Update()

@@ -8,9 +8,7 @@ namespace SA.Android.Vending.Billing
 {
 	public enum AN_ProductType
 	{
-		CONSUMABLE,
-		NON_CONSUMABLE,
-		SUBSCRIPTION
+		CONSUMABLE
 	}
 
 	public class AN_Product
@@ -24,32 +22,32 @@ namespace SA.Android.Vending.Billing
 		public string ProductId { get; private set; }
 		public AN_ProductType Type { get; private set; }
 		public string Price { get; set; }
-		public string Title { get; set; }
-		public string Description { get; set; }
-		public long PriceAmountMicros { get; set; }
-		public string PriceCurrencyCode { get; set; }
-		public string SubscriptionPeriod { get; set; }
-		public string FreeTrialPeriod { get; set; }
-		public string IntroductoryPrice { get; set; }
-		public long IntroductoryPriceAmountMicros { get; set; }
-		public string IntroductoryPricePeriod { get; set; }
-		public int IntroductoryPriceCycles { get; set; }
-		public bool IsValid { get; set; }
-		public string OriginalJson { get; set; }
+		public string Title { get; }
+		public string Description { get; }
+		public long PriceAmountMicros { get; }
+		public string PriceCurrencyCode { get; }
+		public string SubscriptionPeriod { get; }
+		public string FreeTrialPeriod { get; }
+		public string IntroductoryPrice { get; }
+		public long IntroductoryPriceAmountMicros { get; }
+		public string IntroductoryPricePeriod { get; }
+		public int IntroductoryPriceCycles { get; }
+		public bool IsValid { get; }
+		public string OriginalJson { get; }
 	}
 
 	public class AN_Purchase
 	{
 		public string OrderId { get; set; }
 		public string ProductId { get; set; }
-		public string PackageName { get; set; }
-		public int PurchaseState { get; set; }
+		public string PackageName { get; }
+		public int PurchaseState { get; }
 		public long PurchaseTime { get; set; }
-		public string Signature { get; set; }
+		public string Signature { get; }
 		public string Token { get; set; }
 		public AN_ProductType Type { get; set; }
-		public string DeveloperPayload { get; set; }
-		public bool AutoRenewing { get; set; }
+		public string DeveloperPayload { get; }
+		public bool AutoRenewing { get; }
 		public string OriginalJson { get; set; }
 	}
 
@@ -67,7 +65,7 @@ namespace SA.Android.Vending.Billing
 
 	public class AN_BillingPurchaseResult : SA_Result
 	{
-		public AN_BillingPurchaseResult(AN_Purchase purchase, SA_Error error) : base(error)
+		internal AN_BillingPurchaseResult(AN_Purchase purchase, SA_Error error) : base(error)
 		{
 			Purchase = purchase;
 		}
@@ -77,8 +75,8 @@ namespace SA.Android.Vending.Billing
 
 	public static class AN_Billing
 	{
-		public const int BILLING_UNAVAILABLE = 3;
-		public const int ITEM_NOT_OWNED = 8;
+		const int BILLING_UNAVAILABLE = 3;
+		const int ITEM_NOT_OWNED = 8;
 
 		private static bool succeed_next_purchase;
 		private static int order_count;

@@ -5,7 +5,7 @@ namespace SA.Foundation.Templates
 {
 	public class SA_Error
 	{
-		public SA_Error(int code, string message)
+		internal SA_Error(int code, string message)
 		{
 			Code = code;
 			Message = message;
@@ -18,11 +18,11 @@ namespace SA.Foundation.Templates
 
 	public class SA_Result
 	{
-		public SA_Result()
+		internal SA_Result()
 		{
 		}
 
-		public SA_Result(SA_Error error)
+		internal SA_Result(SA_Error error)
 		{
 			Error = error;
 		}
@@ -37,18 +37,5 @@ namespace SA.Foundation.Patterns
 {
 	public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	{
-		private static T _instance;
-
-		public static T Instance
-		{
-			get
-			{
-				if (_instance == null)
-					_instance = FindObjectOfType<T>();
-				if (_instance == null)
-					_instance = new GameObject(typeof(T).Name).AddComponent<T>();
-				return _instance;
-			}
-		}
 	}
 }

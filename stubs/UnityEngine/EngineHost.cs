@@ -13,9 +13,8 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        public const float DeltaTime = 0.02f;
+        internal const float DeltaTime = 0.02f;
         public static readonly List<string> Log = new List<string>();
-        public static bool LogToConsole;
 
         const double Eps = 1e-5;
         const int WaitFrame = 0, WaitTime = 1, WaitEndOfFrame = 2, WaitChild = 3;
@@ -33,7 +32,7 @@ namespace UnityEngine
         static readonly List<Timer> timers = new List<Timer>();
         static readonly List<Object> pendingDestroy = new List<Object>();
 
-        sealed class Timer { public MonoBehaviour owner; public string method; public Object target; public double due; public float repeat; public bool dead; }
+        sealed class Timer { public MonoBehaviour owner; public string method; public Object target; public double due; public bool dead; }
 
         // ---------------------------------------------------------------- host side
 
@@ -46,10 +45,10 @@ namespace UnityEngine
             }
             all.Clear(); roots.Clear(); behaviours.Clear(); routines.Clear(); timers.Clear(); pendingDestroy.Clear();
             fingerQueue.Clear();
-            pendingScene = null; pointerAction = null; hovered = pressed = clickTarget = null; releaseNext = false;
+            pendingScene = null; pointerAction = null; hovered = null; releaseNext = false;
             inFrame = endOfFrame = cloning = false; buildingAssets = 0;
             time = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = DeltaTime;
-            Input.down = Input.up = Input.held = false; Input.touches = 0; Input.mouse = Vector3.zero; Input.keys.Clear();
+            Input.down = Input.up = false; Input.touches = 0; Input.keys.Clear();
             PlayerPrefs.DeleteAll();
             Resources.ClearCache();
             SceneManager.active = "";
@@ -131,7 +130,7 @@ namespace UnityEngine
                     if (f.GetValue(c) is Object o && o) continue;
                     GameObject g = new GameObject(f.Name);
                     g.transform.SetParent(c.transform, false);
-                    f.SetValue(c, ft == typeof(GameObject) ? g : ft == typeof(Transform) ? (object)g.transform : g.AddComponent(ft));
+                    f.SetValue(c, ft == typeof(GameObject) ? g : ft == typeof(Transform) ? (object)g.transform : AddComponent(g, ft));
                 }
         }
 
@@ -140,7 +139,7 @@ namespace UnityEngine
         sealed class Finger { public int kind; public GameObject target; }
         static readonly Queue<Finger> fingerQueue = new Queue<Finger>();
         static Finger pointerAction;
-        static GameObject hovered, pressed, clickTarget;
+        static GameObject hovered;
         static bool releaseNext;
 
         static void ApplyInput()
@@ -151,12 +150,11 @@ namespace UnityEngine
             pointerAction = null;
             if (fingerQueue.Count == 0) return;
             Finger f = fingerQueue.Dequeue();
-            if (f.target) Input.mouse = f.target.transform.position;
             switch (f.kind)
             {
-                case 0: Input.down = Input.held = true; Input.touches = 1; pointerAction = f; break;
+                case 0: Input.down = true; Input.touches = 1; pointerAction = f; break;
                 case 1: pointerAction = f; break;
-                case 2: Input.up = true; Input.held = false; releaseNext = true; pointerAction = f; break;
+                case 2: Input.up = true; releaseNext = true; pointerAction = f; break;
                 case 3: Input.keys.Add(KeyCode.Escape); break;
             }
         }
@@ -166,63 +164,22 @@ namespace UnityEngine
             Finger f = pointerAction;
             pointerAction = null;
             if (f == null) return;
-            GameObject target = f.target && f.target.activeInHierarchy ? f.target : null;
-            if (f.kind == 2)
-            {
-                if (pressed) Execute<IPointerUpHandler>(pressed, (h, d) => h.OnPointerUp(d));
-                if (clickTarget && clickTarget == Handler<IPointerClickHandler>(hovered)) Execute<IPointerClickHandler>(clickTarget, (h, d) => h.OnPointerClick(d));
-                pressed = clickTarget = null;
-                EnterExit(null);
-                return;
-            }
-            EnterExit(target);
-            if (f.kind == 0 && target != null)
-            {
-                GameObject down = Handler<IPointerDownHandler>(target);
-                clickTarget = Handler<IPointerClickHandler>(target);
-                if (down != null) Execute<IPointerDownHandler>(down, (h, d) => h.OnPointerDown(d));
-                pressed = down ?? clickTarget;
-            }
-        }
-
-        static void EnterExit(GameObject target)
-        {
-            if (!hovered) hovered = null;
-            if (target == null || hovered == null)
-            {
-                for (Transform t = hovered != null ? hovered.tr : null; t != null; t = t.parentT) Execute<IPointerExitHandler>(t.go, (h, d) => h.OnPointerExit(d));
-                hovered = null;
-                if (target == null) return;
-            }
-            if (hovered == target) return;
+            GameObject target = f.kind != 2 && f.target && f.target.activeInHierarchy ? f.target : null;
+            GameObject old = hovered ? hovered : null;
+            hovered = target;
+            if (target == null || old == target) return;
             GameObject common = null;
-            for (Transform a = hovered != null ? hovered.tr : null; a != null && common == null; a = a.parentT)
+            for (Transform a = old != null ? old.tr : null; a != null && common == null; a = a.parentT)
                 for (Transform b = target.tr; b != null; b = b.parentT)
                     if (a == b) { common = a.go; break; }
-            for (Transform t = hovered != null ? hovered.tr : null; t != null && t.go != common; t = t.parentT) Execute<IPointerExitHandler>(t.go, (h, d) => h.OnPointerExit(d));
-            hovered = target;
-            for (Transform t = target.tr; t != null && t.go != common; t = t.parentT) Execute<IPointerEnterHandler>(t.go, (h, d) => h.OnPointerEnter(d));
-        }
-
-        static bool Receives(Component c) { return !(c is Behaviour b) || b.isActiveAndEnabled; }
-
-        static GameObject Handler<T>(GameObject g)
-        {
-            for (Transform t = g ? g.tr : null; t != null; t = t.parentT)
-                foreach (Component c in t.go.components)
-                    if (c is T && Receives(c)) return t.go;
-            return null;
-        }
-
-        static void Execute<T>(GameObject g, Action<T, PointerEventData> call)
-        {
-            PointerEventData data = new PointerEventData(null) { position = g.transform.position, pointerEnter = hovered, pointerPress = pressed };
-            foreach (Component c in g.components.ToArray())
-                if (c is T h && Receives(c))
-                {
-                    try { call(h, data); }
-                    catch (Exception e) { Debug.LogException(e); }
-                }
+            PointerEventData data = new PointerEventData();
+            for (Transform t = target.tr; t != null && t.go != common; t = t.parentT)
+                foreach (Component c in t.go.components.ToArray())
+                    if (c is IPointerEnterHandler h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                    {
+                        try { h.OnPointerEnter(data); }
+                        catch (Exception e) { Write(e); }
+                    }
         }
 
         // ---------------------------------------------------------------- start-up and logging
@@ -251,12 +208,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Write(string level, object message)
-        {
-            string s = message == null ? "Null" : message.ToString();
-            Log.Add(s);
-            if (LogToConsole) Console.Error.WriteLine(level + s);
-        }
+        internal static void Write(object message) { Log.Add(message == null ? "Null" : message.ToString()); }
 
         // ---------------------------------------------------------------- messages
 
@@ -298,7 +250,7 @@ namespace UnityEngine
             {
                 if (f(b) is IEnumerator e) StartCoroutine(b, e);
             }
-            catch (Exception e) { Debug.LogException(e); }
+            catch (Exception e) { Write(e); }
         }
 
         static void Wake(MonoBehaviour b)
@@ -331,7 +283,7 @@ namespace UnityEngine
                     else
                     {
                         if (b.awoken && b.enabled) Send(b, Messages(b).OnDisable);
-                        StopRoutines(b, null, null);
+                        StopRoutines(b);
                     }
                 }
         }
@@ -405,18 +357,10 @@ namespace UnityEngine
             {
                 requiredCache[type] = required = new List<Type>();
                 foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                {
-                    if (r.m_Type0 != null) required.Add(r.m_Type0);
-                    if (r.m_Type1 != null) required.Add(r.m_Type1);
-                }
+                    required.Add(r.m_Type0);
             }
             foreach (Type r in required)
                 if (g.GetComponent(r) == null) AddComponent(g, r);
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && g.GetComponent(type) != null)
-            {
-                Debug.LogWarning("The component " + type.Name + " can't be added because " + g.name + " already contains the same component.");
-                return null;
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = g;
             g.components.Add(c);
@@ -449,7 +393,7 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- Instantiate
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.go;
@@ -474,17 +418,9 @@ namespace UnityEngine
             }
             finally { cloning = false; }
             root.name = src.name + "(Clone)";
-            if (parent != null)
-            {
-                root.tr.parentT = parent;
-                parent.children.Add(root.tr);
-            }
-            else
-            {
-                root.tr.localPosition = src.tr.position;
-                root.tr.localEulerAngles = src.tr.eulerAngles;
-                if (!root.isAsset) roots.Add(root.tr);
-            }
+            root.tr.localPosition = src.tr.position;
+            root.tr.localEulerAngles = src.tr.eulerAngles;
+            if (!root.isAsset) roots.Add(root.tr);
             ActivationChanged(root, false);
             return map[original];
         }
@@ -493,7 +429,6 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(s.name);
             g.active = s.active;
-            g.tag = s.tag;
             if (s.tr is RectTransform) MakeRectTransform(g);
             g.tr.CopyFrom(s.tr);
             map[s] = g;
@@ -645,7 +580,7 @@ namespace UnityEngine
         static void DoLoadScene(string name)
         {
             foreach (Transform r in roots.ToArray())
-                if (!r.go.persistent) DestroyNow(r.go);
+                DestroyNow(r.go);
             behaviours.RemoveAll(b => b.destroyed);
             SceneManager.active = name;
             Action build = SceneManager.Builder(name);
@@ -675,7 +610,7 @@ namespace UnityEngine
                 bool more;
                 co.child = null;
                 try { more = co.routine.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); more = false; }
+                catch (Exception e) { Write(e); more = false; }
                 if (co.done) return;
                 if (!more)
                 {
@@ -728,30 +663,23 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopRoutines(MonoBehaviour owner, Coroutine which, IEnumerator routine)
+        internal static void StopRoutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in routines)
-                if (ReferenceEquals(co.owner, owner) && (which == null || co == which) && (routine == null || co.routine == routine)) co.done = true;
+                if (ReferenceEquals(co.owner, owner)) co.done = true;
         }
 
         // ---------------------------------------------------------------- Invoke and delayed Destroy
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            timers.Add(new Timer { owner = owner, method = method, due = time + delay, repeat = repeat });
+            timers.Add(new Timer { owner = owner, method = method, due = time + delay });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
             foreach (Timer t in timers)
-                if (ReferenceEquals(t.owner, owner) && (method == null || t.method == method)) t.dead = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Timer t in timers)
-                if (!t.dead && ReferenceEquals(t.owner, owner) && t.method == method) return true;
-            return false;
+                if (ReferenceEquals(t.owner, owner)) t.dead = true;
         }
 
         static void RunTimers()
@@ -761,9 +689,8 @@ namespace UnityEngine
                 Timer t = timers[i];
                 if (t.dead || time < t.due - Eps) continue;
                 if (t.method == null) { t.dead = true; QueueDestroy(t.target, 0f); continue; }
-                if (t.owner.destroyed) { t.dead = true; continue; }
-                if (t.repeat > 0f) t.due += t.repeat;
-                else t.dead = true;
+                t.dead = true;
+                if (t.owner.destroyed) continue;
                 Func<MonoBehaviour, object> f = Method(t.owner.GetType(), t.method);
                 if (f == null) Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
                 else Send(t.owner, f);

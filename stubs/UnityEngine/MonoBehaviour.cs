@@ -9,20 +9,13 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && ReferenceEquals(routine.owner, this)) EngineHost.StopRoutines(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { if (routine != null) EngineHost.StopRoutines(this, null, routine); }
-        public void StopAllCoroutines() { EngineHost.StopRoutines(this, null, null); }
+        public void StopAllCoroutines() { EngineHost.StopRoutines(this); }
 
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
+        public void CancelInvoke() { EngineHost.CancelInvokes(this); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -32,13 +25,13 @@ namespace UnityEngine
         internal Coroutine child, parent;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 }

@@ -13,40 +13,30 @@ namespace UnityEngine
     {
         public static float time { get { return (float)EngineHost.time; } }
         public static float deltaTime { get { return EngineHost.DeltaTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return EngineHost.DeltaTime; } }
         public static float fixedDeltaTime { get; set; } = EngineHost.DeltaTime;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323
-    }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
-        internal static bool down, up, held;
+        internal static bool down, up;
         internal static int touches;
-        internal static Vector3 mouse;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static int touchCount { get { return touches; } }
-        public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
     }
 
     public static class Debug
     {
-        public static void Log(object message) { EngineHost.Write("", message); }
-        public static void LogWarning(object message) { EngineHost.Write("Warning: ", message); }
-        public static void LogError(object message) { EngineHost.Write("Error: ", message); }
-        public static void LogException(Exception exception) { EngineHost.Write("Exception: ", exception); }
+        public static void Log(object message) { EngineHost.Write(message); }
+        public static void LogWarning(object message) { EngineHost.Write(message); }
+        public static void LogError(object message) { EngineHost.Write(message); }
     }
 
     public static class Screen
@@ -55,14 +45,11 @@ namespace UnityEngine
         public static int height { get { return 1920; } }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable }
 
     public static class Application
     {
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string version { get { return "1.0"; } }
     }
 
@@ -76,15 +63,13 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static void SetFloat(string key, float value) { prefs[key] = value; }
         public static void SetString(string key, string value) { prefs[key] = value; }
-        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
-        public static void DeleteAll() { prefs.Clear(); }
+        internal static void DeleteAll() { prefs.Clear(); }
         public static void Save() { }
     }
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; }
+        internal TextAsset(string text) { this.text = text; }
         public string text { get; }
     }
 
@@ -142,22 +127,15 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions reading = Options(true, false), compact = Options(false, false), pretty = Options(false, true);
-
-        static JsonSerializerOptions Options(bool read, bool indented)
+        static readonly JsonSerializerOptions reading = new JsonSerializerOptions
         {
-            JsonSerializerOptions o = new JsonSerializerOptions
-            {
-                IncludeFields = true,
-                WriteIndented = indented,
-                AllowTrailingCommas = true,
-                ReadCommentHandling = JsonCommentHandling.Skip,
-                NumberHandling = JsonNumberHandling.AllowReadingFromString,
-                TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SerializedFieldsOnly } }
-            };
-            if (read) o.Converters.Add(new JsonStringEnumConverter());
-            return o;
-        }
+            IncludeFields = true,
+            AllowTrailingCommas = true,
+            ReadCommentHandling = JsonCommentHandling.Skip,
+            NumberHandling = JsonNumberHandling.AllowReadingFromString,
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SerializedFieldsOnly } },
+            Converters = { new JsonStringEnumConverter() }
+        };
 
         static void SerializedFieldsOnly(JsonTypeInfo info)
         {
@@ -174,45 +152,36 @@ namespace UnityEngine
         }
 
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, reading); }
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : compact);
-        }
     }
 
     public sealed class AudioClip : Object
     {
         internal AudioClip() { }
-        public float length { get; internal set; }
     }
 
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
-        [SerializeField] bool m_Loop, m_Mute;
+        [SerializeField] bool m_Loop;
         double playEnd = -1;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool isPlaying { get { return EngineHost.time <= playEnd; } }
 
         public void Play()
         {
             if (m_Clip == null) return;
-            playEnd = m_Loop ? double.MaxValue : EngineHost.time + m_Clip.length;
+            playEnd = m_Loop ? double.MaxValue : EngineHost.time;
         }
 
         public void Stop() { playEnd = -1; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
-            if (clip != null) playEnd = Math.Max(playEnd, EngineHost.time + clip.length);
+            if (clip != null) playEnd = Math.Max(playEnd, EngineHost.time);
         }
     }
 
@@ -225,43 +194,30 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-        public float speed { get; set; } = 1f;
         public string LastPlayed { get; private set; }
 
-        T Get<T>(string name) { return parameters.TryGetValue(name, out object v) && v is T t ? t : default(T); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return Get<bool>(name); }
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return Get<float>(name); }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters[name] = false; }
         public void Play(string stateName) { LastPlayed = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { LastPlayed = stateName; }
     }
 
     public sealed class Texture2D : Object
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public int width { get; }
-        public int height { get; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Sprite : Object
     {
         Sprite() { }
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { texture = texture, rect = rect };
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return new Sprite { texture = texture }; }
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+    public enum FullScreenMovieControlMode { CancelOnInput }
+    public enum FullScreenMovieScalingMode { AspectFit }
 
     public static class Handheld
     {
@@ -269,19 +225,12 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public readonly Type m_Type0, m_Type1;
+        internal readonly Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

@@ -5,17 +5,15 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : Graphic
+    public class TextMeshProUGUI : Graphic
     {
         [SerializeField] string m_text = "";
-        [SerializeField] float m_fontSize = 36f, m_characterSpacing, m_lineSpacing;
+        [SerializeField] float m_characterSpacing, m_lineSpacing;
 
         public virtual string text { get { return m_text; } set { m_text = value ?? ""; } }
-        public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
         public float characterSpacing { get { return m_characterSpacing; } set { m_characterSpacing = value; } }
         public float lineSpacing { get { return m_lineSpacing; } set { m_lineSpacing = value; } }
 
-        public void SetText(string sourceText) { text = sourceText; }
         public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { }
 
         public float preferredWidth
@@ -30,6 +28,4 @@ namespace TMPro
 
         public float preferredHeight { get { return m_text.Length == 0 ? 0f : m_text.Split('\n').Length * 40f; } }
     }
-
-    public class TextMeshProUGUI : TMP_Text { }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (Transform, RectTransform): headless, only the members the project calls.
 // World position is the parent's position plus the local position; rotation is kept as Euler angles.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal List<Transform> children = new List<Transform>();
@@ -32,49 +31,30 @@ namespace UnityEngine
             set { localPos = parentT == null ? value : value - parentT.position; }
         }
         public Vector3 localEulerAngles { get { return localEuler; } set { localEuler = Norm(value); } }
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get { return parentT == null ? localEuler : Norm(parentT.eulerAngles + localEuler); }
             set { localEuler = Norm(parentT == null ? value : value - parentT.eulerAngles); }
         }
-        public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
 
-        public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+        public Transform parent { get { return parentT; } }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays) { EngineHost.Reparent(this, p, worldPositionStays); }
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
-        public Transform Find(string n)
+        void MoveSibling(bool first)
         {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform hit = null;
-                foreach (Transform c in t.children)
-                    if (c.name == part) { hit = c; break; }
-                if (hit == null) return null;
-                t = hit;
-            }
-            return t;
-        }
-
-        List<Transform> Siblings() { return parentT != null ? parentT.children : EngineHost.RootList(go); }
-        public int GetSiblingIndex() { return Siblings().IndexOf(this); }
-        public void SetSiblingIndex(int index)
-        {
-            List<Transform> s = Siblings();
+            List<Transform> s = parentT != null ? parentT.children : EngineHost.RootList(go);
             s.Remove(this);
-            s.Insert(Mathf.Clamp(index, 0, s.Count), this);
+            s.Insert(first ? 0 : s.Count, this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public void SetAsFirstSibling() { MoveSibling(true); }
+        public void SetAsLastSibling() { MoveSibling(false); }
 
-        public void Translate(Vector3 translation) { position += translation; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
         public void Rotate(float xAngle, float yAngle, float zAngle) { localEulerAngles = localEuler + new Vector3(xAngle, yAngle, zAngle); }
     }
 
@@ -94,6 +74,5 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Vector2 sizeDelta { get { return size; } set { size = value; } }
-        public Rect rect { get { return new Rect(-size.x / 2f, -size.y / 2f, size.x, size.y); } }
     }
 }
