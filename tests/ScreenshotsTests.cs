@@ -48,7 +48,8 @@ public class ScreenshotsTests
 		StartLevel();
 		PlayChain();
 		Texture2D shot = TELROZOScreenshots.screenshots[0];
-		Assert.NotNull(shot);
+		Assert.Equal(Screen.width, shot.width);
+		Assert.Equal(Screen.height, shot.height);
 
 		TELROZOScreenshots.use_action_replay = true;
 		TELROZOScreenshots with_replay = TELROZOScreenshots.SpawnInstance();

@@ -72,9 +72,9 @@ namespace UnityEngine
     [Serializable]
     public struct Color
     {
-        public float a;
+        public float r, g, b, a;
 
-        public Color(float r, float g, float b, float a) { this.a = a; }
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
     }

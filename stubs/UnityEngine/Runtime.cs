@@ -205,7 +205,9 @@ namespace UnityEngine
 
     public sealed class Texture2D : Object
     {
-        public Texture2D(int width, int height) { }
+        public readonly int width, height;
+
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public sealed class Sprite : Object
