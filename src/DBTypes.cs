@@ -99,8 +99,6 @@ namespace DBTypes
         public enum eSpecialAttacks { NONE, SLIME, FIRE, STONE, ICE }
 
         public eElement Element;
-        public int Health;
-        public int Attack;
     }
 
     [Serializable]
