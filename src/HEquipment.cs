@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -17,7 +16,7 @@ public class HEquipmentPagination
 }
 
 /// <summary>
-/// The equipment screen: the owned weapons, the one picked and the one equipped.
+/// The equipment screen: its page, the weapon picked and the one equipped.
 /// </summary>
 public class HEquipment : MonoBehaviour
 {
@@ -25,7 +24,6 @@ public class HEquipment : MonoBehaviour
 	public static DBTypes.WEAPONS equipped_weapon;
 
 	public HEquipmentPagination pagination = new HEquipmentPagination();
-	public List<DBTypes.WEAPONS> items = new List<DBTypes.WEAPONS>();
 	public DBTypes.WEAPONS selected_weapon;
 
 	void Awake()
@@ -48,16 +46,10 @@ public class HEquipment : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lists the owned weapons from the first page.
+	/// A category opens at its first page.
 	/// </summary>
 	public void SelectCategory()
 	{
-		items.Clear();
-		foreach (DBTypes.WEAPONS w in DB.WEAPONS)
-		{
-			if (Inventory.Weapons.Int(w.ID) > 0)
-				items.Add(w);
-		}
 		pagination.OnPageSelected(0);
 	}
 }
