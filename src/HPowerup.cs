@@ -9,12 +9,10 @@ public class HPowerup : MonoBehaviour
 	public static bool shop_open;
 	public static int? opened_by_slot;
 
-	public TextMeshProUGUI coins_text;
 	public TextMeshProUGUI list_text;
 
 	public void Init()
 	{
-		coins_text.text = Inventory.Coins.ToString();
 		string list = string.Empty;
 		foreach (DBTypes.POWERUPS p in DB.POWERUPS)
 			list += p.Name + " " + p.Price + " (" + Inventory.GetPowerupStock(p.ID) + ")\n";
