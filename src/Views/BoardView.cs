@@ -11,50 +11,42 @@ namespace BOARD
         public static void Register()
         {
             Resources.Register("Prefabs/Tile", BuildTile);
-            Resources.Register("Prefabs/TileSpecialEffect", () => Child<Image>(null, "TileSpecialEffect").gameObject);
+            Resources.Register("Prefabs/TileSpecialEffect", () => Views.Child<Image>(null, "TileSpecialEffect").gameObject);
         }
 
         public static GKSBOARDSTATE Build(Transform parent)
         {
-            RectTransform root = Child<RectTransform>(parent, "BoardPanel");
+            RectTransform root = Views.Child<RectTransform>(parent, "BoardPanel");
             GKSBOARDSTATE board = root.gameObject.AddComponent<GKSBOARDSTATE>();
             board.tile_audio = new AudioClip[4];
             for (int i = 0; i < board.tile_audio.Length; i++)
                 board.tile_audio[i] = Resources.Load<AudioClip>("Audio/tile" + i);
             board.tile_prefab = Resources.Load<TELROZOTile>("Prefabs/Tile");
-            board.tile_container = Child<RectTransform>(root, "Tiles");
-            board.clue = Child<Image>(root, "Clue").gameObject;
+            board.tile_container = Views.Child<RectTransform>(root, "Tiles");
+            board.clue = Views.Child<Image>(root, "Clue").gameObject;
             board.clue.SetActive(false);
             return board;
         }
 
         static GameObject BuildTile()
         {
-            Image image = Child<Image>(null, "Tile");
+            Image image = Views.Child<Image>(null, "Tile");
             GameObject go = image.gameObject;
             TELROZOTile tile = go.AddComponent<TELROZOTile>();
             tile.image = image;
-            tile.overlay = Child<Image>(go.transform, "Overlay");
-            tile.fire_tile = Child<UIFireTile>(go.transform, "Fire");
-            tile.speed_line = Child<Image>(go.transform, "SpeedLine").transform;
+            tile.overlay = Views.Child<Image>(go.transform, "Overlay");
+            tile.fire_tile = Views.Child<UIFireTile>(go.transform, "Fire");
+            tile.speed_line = Views.Child<Image>(go.transform, "SpeedLine").transform;
             tile.animator = go.AddComponent<Animator>();
 
             TELROZOTileWhiteTileDispute white_tile = go.AddComponent<TELROZOTileWhiteTileDispute>();
-            white_tile.highlight = Child<Image>(go.transform, "Highlight").transform;
+            white_tile.highlight = Views.Child<Image>(go.transform, "Highlight").transform;
 
             tile.overlay.gameObject.SetActive(false);
             tile.fire_tile.gameObject.SetActive(false);
             tile.speed_line.gameObject.SetActive(false);
             white_tile.highlight.gameObject.SetActive(false);
             return go;
-        }
-
-        static T Child<T>(Transform parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.AddComponent<RectTransform>();
-            go.transform.SetParent(parent, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
     }
 }

@@ -22,4 +22,15 @@ public static class Views
 		Resources.Register("Prefabs/HEquipSellPrefab", WorldMapView.BuildEquipSell);
 		Resources.Register("Screens/LevelVictory", LevelVictoryView.Build);
 	}
+
+	/// <summary>
+	/// A new UI child object of parent carrying a T.
+	/// </summary>
+	public static T Child<T>(Transform parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(parent, false);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
 }
