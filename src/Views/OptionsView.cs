@@ -30,10 +30,7 @@ public static class OptionsView
 
 	static RectTransform Button(GameObject parent, string name)
 	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<Button>();
-		go.transform.SetParent(parent.transform, false);
-		return go.GetComponent<RectTransform>();
+		return Views.Child<Button>(parent.transform, name).GetComponent<RectTransform>();
 	}
 
 	static TELROZOSettingsWindow.ButtonLayoutArray Layout(RectTransform[] buttons, params GameObject[] exclusions)

@@ -16,11 +16,7 @@ public static class ScreenshotsPanelView
 		EngineHost.AutoWire(panel);
 		panel.screenshot_images = new Image[4];
 		for (int i = 0; i < panel.screenshot_images.Length; i++)
-		{
-			GameObject image = new GameObject("Screenshot" + i);
-			image.transform.SetParent(i < 3 ? root.transform : panel.video_replay_object.transform, false);
-			panel.screenshot_images[i] = image.AddComponent<Image>();
-		}
+			panel.screenshot_images[i] = Views.Child<Image>(i < 3 ? root.transform : panel.video_replay_object.transform, "Screenshot" + i);
 		return root;
 	}
 }

@@ -31,12 +31,9 @@ public static class WorldMapView
 
 	public static GameObject BuildBadge()
 	{
-		GameObject badge = new GameObject("ElementBadge");
-		badge.AddComponent<Image>();
-		GameObject count = new GameObject("Count");
-		count.AddComponent<TextMeshProUGUI>();
-		count.transform.SetParent(badge.transform, false);
-		return badge;
+		Image badge = Views.Child<Image>(null, "ElementBadge");
+		Views.Child<TextMeshProUGUI>(badge.transform, "Count");
+		return badge.gameObject;
 	}
 
 	public static GameObject BuildGoal()
