@@ -95,7 +95,7 @@ static class Program
 
 	/// <summary>
 	/// Two letters per tile (initials for IDs with '_'), then an overlay mark and its level,
-	/// e.g. "FI+S1" for a fire tile under slime level 1.
+	/// e.g. "FI+SL1" for a fire tile under slime level 1.
 	/// </summary>
 	static string Code(TELROZOTile tile)
 	{
