@@ -48,11 +48,11 @@ public class BoardTests
 
 	static bool Near(TELROZOTile a, TELROZOTile b) => a != b && a.tile_type == b.tile_type && a.isSelectable && b.isSelectable && Adj(a, b);
 
-	static TELROZOTile[] Chain() => (from a in All() from b in All() from c in All()
+	internal static TELROZOTile[] Chain() => (from a in All() from b in All() from c in All()
 		where a != c && Near(a, b) && Near(b, c) && a.grid_index_col != b.grid_index_col && a.grid_index_row != b.grid_index_row
 		select new[] { a, b, c }).First();
 
-	static void Drag(params TELROZOTile[] chain)
+	internal static void Drag(params TELROZOTile[] chain)
 	{
 		EngineHost.Press(chain[0].gameObject);
 		EngineHost.Frame();

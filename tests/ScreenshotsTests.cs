@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using BOARD;
@@ -15,38 +14,11 @@ public class ScreenshotsTests
 		Assert.True(EngineHost.RunUntil(() => GKSBOARDSTATE.Instance.CheckIfIsState(BoardState.ACCEPT_INPUT)));
 	}
 
-	static bool Touching(TELROZOTile a, TELROZOTile b)
-	{
-		return a != b && a.tile_type == b.tile_type && a.tile_type.TileType == DBTypes.TILES.eTileType.NORMAL
-			&& Math.Abs(a.grid_index_col - b.grid_index_col) <= 1 && Math.Abs(a.grid_index_row - b.grid_index_row) <= 1;
-	}
-
-	static void PlayChain()
-	{
-		GKSBOARDSTATE board = GKSBOARDSTATE.Instance;
-		for (int i = 0; i < 49 * 49 * 49; i++)
-		{
-			TELROZOTile a = board.GetTileAt(i % 7, i / 7 % 7), b = board.GetTileAt(i / 49 % 7, i / 343 % 7), c = board.GetTileAt(i / 2401 % 7, i / 16807);
-			if (!Touching(a, b) || !Touching(b, c) || a == c)
-				continue;
-			EngineHost.Press(a.gameObject);
-			EngineHost.Frame();
-			EngineHost.MoveTo(b.gameObject);
-			EngineHost.Frame();
-			EngineHost.MoveTo(c.gameObject);
-			EngineHost.Frame();
-			EngineHost.Release();
-			EngineHost.RunFrames(3);
-			return;
-		}
-		Assert.Fail("no 3-chain on the board");
-	}
-
 	[Fact]
 	public void PanelShowsTheChainShotAndTheReplaySlotOnlyWithActionReplay()
 	{
 		StartLevel();
-		PlayChain();
+		BoardTests.Drag(BoardTests.Chain());
 		Texture2D shot = TELROZOScreenshots.screenshots[0];
 		Assert.Equal(Screen.width, shot.width);
 		Assert.Equal(Screen.height, shot.height);
