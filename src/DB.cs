@@ -71,7 +71,7 @@ public static class DB
     public static readonly Table<DBTypes.AUDIO> AUDIO;
     public static readonly DBTypes.SHAMUSDATA[] SHAMUSDATA;
     public static readonly DBTypes.GAMEDATA[] GAMEDATA;
-    public static readonly DBTypes.DIALOGUE[] DIALOGUE;
+    static readonly DBTypes.DIALOGUE[] DIALOGUE;
     public static readonly DBTypes.COPY COPY;
 
     static DB()
