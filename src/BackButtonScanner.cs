@@ -13,7 +13,7 @@ public interface IBackButton
 /// <summary>
 /// Which screen the back key speaks to.
 /// </summary>
-public enum eBackButtonFocus { NONE, Map, Pregame, Game, Popup, Shop, Settings, Victory, LevelStart, Equip }
+public enum eBackButtonFocus { NONE, Map, Pregame, Game, Popup, Shop, Settings, Victory, LevelStart }
 
 /// <summary>
 /// Turns the device back key into the back event.
