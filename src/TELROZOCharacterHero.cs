@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum eAnimationState { Idle, Attack, Hit }
+public enum eAnimationState { Idle }
 
 public class TELROZOCharacterHero : MonoBehaviour
 {
