@@ -34,6 +34,7 @@ public static class Inventory
     }
 
     public static int LevelScore(int level) { return PlayerPrefs.GetInt("LevelScore" + level); }
+    public static void SetLevelScore(int level, int score) { PlayerPrefs.SetInt("LevelScore" + level, score); }
     public static int LevelStars(int level) { return PlayerPrefs.GetInt("LevelStars" + level); }
     public static void SetLevelStars(int level, int stars) { PlayerPrefs.SetInt("LevelStars" + level, stars); }
 

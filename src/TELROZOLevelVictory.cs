@@ -190,6 +190,8 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 	void onSetStateIdle()
 	{
+		if(best_score > Inventory.LevelScore(TELROZOLevel.CurrentLevelInfo.ID))
+			Inventory.SetLevelScore(TELROZOLevel.CurrentLevelInfo.ID, best_score);
 		Inventory.SaveInventory();
 		continue_button.SetActive(true);
 
@@ -424,6 +426,13 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 			TELROZOAudioLoader.Instance.StopPlaying((int)eTELROZOAudioChannels.Loops);
 		}
 
+		// Before we go, lets make sure we've got the proper number of stars
+		// to give the player credit for (earlier than he's suppose to get already)
+		if(star_count > Inventory.LevelStars(TELROZOLevel.CurrentLevelInfo.ID))
+		{
+			Inventory.SetLevelStars(TELROZOLevel.CurrentLevelInfo.ID, star_count);
+		}
+
 		SetState(eProgressState.ShowRewardsBanner);
 	}
 
@@ -488,13 +497,6 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 		counters_completed = true;
 		star_screen_skip_button.gameObject.SetActive(false);
-
-		// Before we go, lets make sure we've got the proper number of stars
-		// to give the player credit for (earlier than he's suppose to get already)
-		if(star_count > Inventory.LevelStars(TELROZOLevel.CurrentLevelInfo.ID))
-		{
-			Inventory.SetLevelStars(TELROZOLevel.CurrentLevelInfo.ID, star_count);
-		}
 
 		TELROZOAudioLoader.Instance.StopPlaying((int)eTELROZOAudioChannels.Loops);
 		SetState(eProgressState.ShowMovesLeft);

@@ -19,43 +19,42 @@ public class LevelVictoryTests
 		return screen;
 	}
 
-	static void RunUntilTallied(TELROZOLevelVictory screen)
-	{
-		Assert.True(EngineHost.RunUntil(() => screen.loot_gold_text.text == "x 2000"));
-	}
-
 	[Fact]
 	public void UnlocksNextLevelCountsScoreAndAwardsStarsInTurn()
 	{
 		TELROZOLevelVictory screen = Spawn();
-		Inventory.SetLevelStars(0, 1);
 		Assert.Equal(1, Inventory.StagesUnlocked);
 		EngineHost.RunUntil(() => screen.stars[0].star_full.activeSelf);
 		Assert.NotEqual(2000.FormattedCurrency(), screen.score_text.text);
 		EngineHost.RunUntil(() => screen.counters_completed);
 		Assert.Equal(2000.FormattedCurrency(), screen.score_text.text);
 		Assert.False(screen.stars[1].star_full.activeSelf);
-		Assert.Equal(2, Inventory.LevelStars(0));
 		screen.stars[0].OnStarSettled();
 		Assert.True(screen.stars[1].star_full.activeSelf);
 		Assert.False(screen.stars[2].star_full.activeSelf);
 	}
 
 	[Fact]
-	public void MovesLeftAddPointsAndBonusGoldCreditedWithTheRewards()
+	public void MovesLeftAddPointsStarsAndBonusGoldAndTheBestScoreIsKept()
 	{
 		TELROZOLevelVictory screen = Spawn();
+		TELROZOLevel.remainingMoves = 3;
 		EngineHost.RunUntil(() => screen.continue_button.activeSelf);
-		Assert.Equal(4000.FormattedCurrency(), screen.score_text.text);
-		Assert.Equal(2000, Inventory.Coins);
-		RunUntilTallied(screen);
+		Assert.Equal(5000.FormattedCurrency(), screen.score_text.text);
+		Assert.Equal(3, Inventory.LevelStars(0));
+		Assert.Equal(3000, Inventory.Coins);
+		Assert.True(EngineHost.RunUntil(() => screen.loot_gold_text.text == "x 3000"));
+		TELROZOLevel.currentScore = 300;
+		TELROZOLevelVictory second = TELROZOLevelVictory.SpawnInstance();
+		EngineHost.Frame();
+		Assert.Equal(string.Format(DB.COPY.level_complete_bestscore.copy, 5000.FormattedCurrency()), second.best_score_text.text);
 	}
 
 	[Fact]
 	public void WatchingAVideoDoublesTheBonusOnlyWhenOnePlays()
 	{
 		TELROZOLevelVictory screen = Spawn();
-		RunUntilTallied(screen);
+		Assert.True(EngineHost.RunUntil(() => screen.loot_gold_text.text == "x 2000"));
 		screen.WatchVideo();
 		Assert.Equal(DB.DialogueLines(DB.SHAMUSDATA[0].VideoDidntPlay)[0], Object.FindObjectOfType<TELROZOShamusDialogue>().dialogue_text.text);
 		Assert.Equal(2000, Inventory.Coins);
