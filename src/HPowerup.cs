@@ -19,9 +19,6 @@ public class HPowerup : MonoBehaviour
 		list_text.text = list.TrimEnd('\n');
 	}
 
-	/// <summary>
-	/// One more of the powerup, which also takes the first free slot unless a slot holds it.
-	/// </summary>
 	public void Buy(int index)
 	{
 		DBTypes.POWERUPS powerup = DB.POWERUPS[index];
@@ -29,19 +26,7 @@ public class HPowerup : MonoBehaviour
 			return;
 
 		Inventory.Coins -= powerup.Price;
-		Inventory.Stock.Seti(powerup.ID, Inventory.GetPowerupStock(powerup.ID) + 1);
-		bool held = false;
-		int free = -1;
-		for (int i = 0; i < 4; i++)
-		{
-			string id = Inventory.GetPowerup(i);
-			if (id == powerup.ID)
-				held = true;
-			else if (id == string.Empty && free < 0)
-				free = i;
-		}
-		if (!held && free >= 0)
-			Inventory.Powerups.Set(free.ToString(), powerup.ID);
+		Inventory.AddPowerup(powerup.ID, 1);
 		Inventory.SaveInventory();
 		Init();
 	}

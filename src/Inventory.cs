@@ -51,6 +51,26 @@ public static class Inventory
         return Powerups.String(slot.ToString());
     }
 
+    /// <summary>
+    /// More of the powerup, which also takes the first free slot unless a slot holds it.
+    /// </summary>
+    public static void AddPowerup(string id, int qty)
+    {
+        Stock.Seti(id, GetPowerupStock(id) + qty);
+        bool held = false;
+        int free = -1;
+        for (int i = 0; i < 4; i++)
+        {
+            string slot = GetPowerup(i);
+            if (slot == id)
+                held = true;
+            else if (slot == string.Empty && free < 0)
+                free = i;
+        }
+        if (!held && free >= 0)
+            Powerups.Set(free.ToString(), id);
+    }
+
     public static void ClearPowerupSlot(int slot)
     {
         Powerups.Remove(slot.ToString());

@@ -34,8 +34,13 @@ public class PopupMysteryGiftReceive : MonoBehaviour
 			case "att": Inventory.Attack += qty; break;
 			case "def": Inventory.Defense += qty; break;
 			default:
-				cmlData items = null != DB.WEAPONS[reward] ? Inventory.Weapons : Inventory.Stock;
-				items.Seti(reward, items.Int(reward) + qty);
+				if (null != DB.WEAPONS[reward])
+					Inventory.Weapons.Seti(reward, Inventory.Weapons.Int(reward) + qty);
+				else
+				{
+					Inventory.AddPowerup(reward, qty);
+					TELROZOEvents.OnStoreClosed();
+				}
 				break;
 		}
 		Inventory.SaveInventory();

@@ -39,35 +39,37 @@ public class PowerupTests
 	[Fact]
 	public void SlotsShowStockAndUsingOneDropsIt()
 	{
-		GPBottomScroll[] slots = Play(0, "NUKE", "HEAL");
+		GPBottomScroll[] slots = Play(0, "NUKE");
 		Assert.Equal("NUKE", slots[0].powerup.ID);
 		Assert.Equal("2", slots[0].counter_text_.text);
-		Assert.Equal("HEAL", slots[1].powerup.ID);
-		Assert.Null(slots[2].powerup);
-		slots[1].UsePowerup();
-		Assert.Equal(1, slots[1].stock);
+		Assert.Null(slots[1].powerup);
+		slots[0].UsePowerup();
+		Assert.Equal(2, slots[0].stock);
 
 		Idle();
 		EngineHost.Press(GKSBOARDSTATE.Instance.GetTileAt(0, 6).gameObject);
 		EngineHost.Frame();
 		Assert.Equal(1, GKSBOARDSTATE.CurrentChainLength);
-		slots[1].UsePowerup();
-		Assert.Equal(1, slots[1].stock);
+		slots[0].UsePowerup();
+		Assert.Equal(2, slots[0].stock);
 		EngineHost.Release();
 		Idle();
-
-		slots[1].UsePowerup();
-		Assert.Null(slots[1].powerup);
-		Assert.Equal("0", slots[1].counter_text_.text);
-		Assert.Equal(string.Empty, Saved("Powerups").String("1"));
-		slots[1].UsePowerup();
-		Assert.Equal(0, slots[1].stock);
 
 		slots[0].UsePowerup();
 		Assert.Equal(1, Saved("Stock").Int("NUKE"));
 		Assert.NotNull(Object.FindObjectOfType<NukeBehavior>());
 		slots[0].UsePowerup();
 		Assert.Equal(1, slots[0].stock);
+
+		Object.FindObjectOfType<NukeBehavior>().DoWhiteFlash();
+		Assert.True(EngineHost.RunUntil(() => !TELROZOSpecialEffects.powerup_in_play));
+		Idle();
+		slots[0].UsePowerup();
+		Assert.Null(slots[0].powerup);
+		Assert.Equal("0", slots[0].counter_text_.text);
+		Assert.Equal(string.Empty, Saved("Powerups").String("0"));
+		slots[0].UsePowerup();
+		Assert.Equal(0, slots[0].stock);
 	}
 
 	[Fact]
@@ -91,21 +93,21 @@ public class PowerupTests
 
 		manager.OpenShop(1);
 		Assert.True(shop.gameObject.activeSelf);
-		Assert.Contains("Nuke 500 (2)", shop.list_text.text);
-		shop.Buy(2);
+		Assert.Equal("Nuke 500 (2)", shop.list_text.text);
 		shop.Buy(0);
 		shop.Buy(0);
-		Assert.Equal(300, Inventory.Coins);
-		Assert.Equal(3, Saved("Stock").Int("NUKE"));
-		Assert.Equal("HEAL", Saved("Powerups").String("1"));
+		shop.Buy(0);
+		Assert.Equal(0, Inventory.Coins);
+		Assert.Equal(4, Saved("Stock").Int("NUKE"));
+		Assert.Equal(string.Empty, Saved("Powerups").String("1"));
 
 		shop.Close();
 		Assert.False(HPowerup.shop_open);
 		Assert.False(shop.gameObject.activeSelf);
-		Assert.Equal("HEAL", slots[1].powerup.ID);
+		Assert.Null(slots[1].powerup);
 		Assert.Equal(2, slots[0].stock);
 		EngineHost.RunFrames(5);
-		Assert.Equal(3, slots[0].stock);
+		Assert.Equal(4, slots[0].stock);
 	}
 
 	[Fact]

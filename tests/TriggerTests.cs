@@ -11,9 +11,15 @@ public class TriggerTests
 	static GKSBOARDSTATE Board { get { return GKSBOARDSTATE.Instance; } }
 	static GameState State { get { return GKSGAMESTATEBASE.Instance.CurrentState; } }
 
-	static void Load(int kills)
+	static void Load(int kills, int nukes = 0)
 	{
 		EngineHost.Reset();
+		if (nukes > 0)
+		{
+			Inventory.Powerups.Set("0", "NUKE");
+			Inventory.Stock.Seti("NUKE", nukes);
+			Inventory.SaveInventory();
+		}
 		TELROZOLevel.selected_map = 4;
 		SceneManager.LoadScene("_3_GameScene");
 		EngineHost.Frame();
@@ -102,7 +108,6 @@ public class TriggerTests
 
 	[Theory]
 	[InlineData(2, "AXE", 1)]
-	[InlineData(3, "NUKE", 1)]
 	[InlineData(4, "coins", 500)]
 	[InlineData(5, "stat", 1)]
 	[InlineData(6, "hp", 5)]
@@ -117,6 +122,21 @@ public class TriggerTests
 		Find<PopupMysteryGiftReceive>().Close();
 		Assert.Equal(qty, Owned(reward));
 		Assert.True(EngineHost.RunUntil(() => Board.CheckIfIsState(BoardState.ACCEPT_INPUT)));
+	}
+
+	[Theory]
+	[InlineData(0)]
+	[InlineData(2)]
+	public void GiftedPowerupShowsInItsSlotAndSpendsFromTheStock(int held)
+	{
+		Load(9, held);
+		Pass(3);
+		TELROZOEvents.OnTilesHaveSettled();
+		Find<PopupMysteryGiftReceive>().Close();
+		GPBottomScroll slot = GPPowerupManager.scrolls[0];
+		Assert.True(EngineHost.RunUntil(() => slot.stock == held + 1 && GKSGAMESTATEBASE.Instance.IsIdle));
+		slot.UsePowerup();
+		Assert.Equal(held, Inventory.GetPowerupStock("NUKE"));
 	}
 
 	static int Owned(string reward)
