@@ -31,7 +31,7 @@ public class TELROZOScreenshots : MonoBehaviour
 		if(screenshots == null || (taken && !force))
 			return;
 
-		screenshots[index] = new Texture2D(Screen.width, Screen.height);
+		screenshots[index] = ScreenCapture.CaptureScreenshotAsTexture();
 		switch(index)
 		{
 			case 0: took_shot0 = true; break;

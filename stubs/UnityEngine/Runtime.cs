@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (time, input, debug, player prefs, resources, JSON, audio, animator, art, attributes): headless, only the members the project calls.
+// Stand-in for the Unity engine (time, input, debug, player prefs, resources, JSON, audio, animator, art, screen capture (no renderer: a blank texture of the screen's size), attributes): headless, only the members the project calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +43,11 @@ namespace UnityEngine
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
+    }
+
+    public static class ScreenCapture
+    {
+        public static Texture2D CaptureScreenshotAsTexture() { return new Texture2D(Screen.width, Screen.height); }
     }
 
     public enum NetworkReachability { NotReachable }
