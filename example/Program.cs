@@ -13,7 +13,13 @@ static class Program
 	static void Main(string[] args)
 	{
 		EngineHost.Reset();
-		TELROZOLevel.selected_map = (args.Length > 0 ? int.Parse(args[0]) : 1) - 1;
+		int level = 1;
+		if (args.Length > 0 && (!int.TryParse(args[0], out level) || level < 1 || level > DB.LEVEL_DATA.Length))
+		{
+			Console.WriteLine("usage: dotnet run --project example -- LEVEL   (a level from 1 to " + DB.LEVEL_DATA.Length + ")");
+			return;
+		}
+		TELROZOLevel.selected_map = level - 1;
 		SceneManager.LoadScene("_3_GameScene");
 		EngineHost.Frame();
 		Settle();
@@ -33,8 +39,8 @@ static class Program
 						return;
 					case "show":
 						break;
-					case "tap":
-					case "drag":
+					case "tap" when words.Length > 1:
+					case "drag" when words.Length > 1:
 						Touch(words);
 						Settle();
 						break;
@@ -54,11 +60,12 @@ static class Program
 
 	static void Touch(string[] words)
 	{
-		EngineHost.Press(Tile(words[1]));
+		GameObject[] cells = Array.ConvertAll(words[1..], Tile);
+		EngineHost.Press(cells[0]);
 		EngineHost.Frame();
-		for (int i = 2; i < words.Length; i++)
+		for (int i = 1; i < cells.Length; i++)
 		{
-			EngineHost.MoveTo(Tile(words[i]));
+			EngineHost.MoveTo(cells[i]);
 			EngineHost.Frame();
 		}
 		EngineHost.Release();
@@ -68,7 +75,8 @@ static class Program
 	static GameObject Tile(string cell)
 	{
 		string[] parts = cell.Split(',');
-		TELROZOTile tile = GKSBOARDSTATE.Instance.GetTileAt(int.Parse(parts[0]), int.Parse(parts[1]));
+		int col, row;
+		TELROZOTile tile = parts.Length == 2 && int.TryParse(parts[0], out col) && int.TryParse(parts[1], out row) ? GKSBOARDSTATE.Instance.GetTileAt(col, row) : null;
 		if (null == tile)
 			throw new FormatException();
 		return tile.gameObject;
