@@ -47,7 +47,6 @@ public class TELROZOEvents : MonoBehaviour
 
     public static void OnBack() { if (Instance) Instance.onBackEvent?.Invoke(); }
     public static void OnRemainingMovesChange() { if (Instance) Instance.onRemainingMovesChange?.Invoke(); }
-    public static void OnReturnToGame() { if (Instance) Instance.onReturnToGame?.Invoke(); }
     public static void OnStoreClosed() { if (Instance) Instance.onStoreClosed?.Invoke(); }
     public static void OnAdDisplayed() { if (Instance) Instance.onAdDisplayed?.Invoke(); }
     public static void OnAdDidntPlay() { if (Instance) Instance.onAdDidntPlay?.Invoke(); }

@@ -18,7 +18,6 @@ public class TELROZOLevelObjectives
     public LevelObjectiveTypes objective;
     public int i_param;
     public string s_param = string.Empty;
-    public int progress;
 }
 
 /// <summary>
@@ -153,7 +152,7 @@ public static class TELROZOLevel
     }
 
     /// <summary>
-    /// Scores a destroyed tile and counts it towards the MINTILES and COLLECT goals that name it.
+    /// Scores a destroyed tile.
     /// </summary>
     public static void CollectTile(TELROZOTile tile)
     {
@@ -163,33 +162,14 @@ public static class TELROZOLevel
         currentScore += points;
         if (index >= 0)
             PointsFromTiles[index] += points;
-
-        foreach (TELROZOLevelObjectives o in CurrentLevelInfo.objectives)
-        {
-            if ((o.objective == LevelObjectiveTypes.MINTILES || o.objective == LevelObjectiveTypes.COLLECT) && string.Equals(o.s_param, tile.tile_type.ID, StringComparison.OrdinalIgnoreCase))
-                o.progress++;
-        }
     }
 
     /// <summary>
-    /// Stores the damage of count tiles of one kind: double against the element it beats (fire,
-    /// ice, lightning, poison, each beating the next, poison beating fire), half against its own.
+    /// Stores the damage of count tiles of one kind.
     /// </summary>
     public static void CalculateDamageFromTiles(int count, ENEMIES.eElement tile, ENEMIES.eElement enemy, int index)
     {
-        if (index < 0)
-            return;
-
-        float multiplier = 1f;
-        if (tile >= ENEMIES.eElement.FIRE)
-        {
-            ENEMIES.eElement beaten = tile == ENEMIES.eElement.POISON ? ENEMIES.eElement.FIRE : tile + 1;
-            if (enemy == beaten)
-                multiplier = 2f;
-            else if (enemy == tile)
-                multiplier = 0.5f;
-        }
-
-        DamageFromTiles[index] = (int)(count * DamagePerTile * multiplier);
+        if (index >= 0)
+            DamageFromTiles[index] = count * DamagePerTile;
     }
 }

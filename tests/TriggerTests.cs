@@ -40,22 +40,6 @@ public class TriggerTests
 		}
 	}
 
-	static DBTypes.TILES PlayChain()
-	{
-		TELROZOTile[] all = Enumerable.Range(0, 49).Select(i => Board.GetTileAt(i % 7, i / 7)).ToArray();
-		Func<TELROZOTile, TELROZOTile, bool> near = (x, y) => x != y && x.tile_type == y.tile_type && x.isSelectable && !x.isSpecial
-			&& Math.Abs(x.grid_index_col - y.grid_index_col) <= 1 && Math.Abs(x.grid_index_row - y.grid_index_row) <= 1;
-		TELROZOTile[] t = (from a in all from b in all where near(a, b) from c in all where near(b, c) && c != a select new[] { a, b, c }).First();
-		DBTypes.TILES type = t[0].tile_type;
-		EngineHost.Press(t[0].gameObject);
-		EngineHost.MoveTo(t[1].gameObject);
-		EngineHost.MoveTo(t[2].gameObject);
-		EngineHost.Release();
-		EngineHost.RunFrames(5);
-		Assert.True(EngineHost.RunUntil(() => Board.CheckIfIsState(BoardState.ACCEPT_INPUT)));
-		return type;
-	}
-
 	[Fact]
 	public void TriggersRunOncePerCheckInOrderSkippingIncompleteRows()
 	{
@@ -81,14 +65,16 @@ public class TriggerTests
 	public void SwitchTilesetDealsNewTilesFromIt()
 	{
 		Load(1);
-		PlayChain();
+		BoardTests.Drag(BoardTests.Chain());
 		Assert.Equal("WARM", TELROZOLevel.currentTileset.ID);
 		DBTypes.TILES[] warm = TELROZOLevel.currentTileset.Tiles.Select(id => DB.TILES[id]).ToArray();
 		Func<int> others = () => Enumerable.Range(0, 49).Count(i => !warm.Contains(Board.GetTileAt(i % 7, i / 7).tile_type));
 		for (int i = 0; i < 3; i++)
 		{
 			int before = others();
-			DBTypes.TILES played = PlayChain();
+			TELROZOTile[] chain = BoardTests.Chain();
+			DBTypes.TILES played = chain[0].tile_type;
+			BoardTests.Drag(chain);
 			Assert.Equal(before - (warm.Contains(played) ? 0 : 3), others());
 		}
 		Assert.Equal(GameState.IDLE, State);

@@ -168,18 +168,13 @@ namespace UnityEngine
             GameObject old = hovered ? hovered : null;
             hovered = target;
             if (target == null || old == target) return;
-            GameObject common = null;
-            for (Transform a = old != null ? old.tr : null; a != null && common == null; a = a.parentT)
-                for (Transform b = target.tr; b != null; b = b.parentT)
-                    if (a == b) { common = a.go; break; }
             PointerEventData data = new PointerEventData();
-            for (Transform t = target.tr; t != null && t.go != common; t = t.parentT)
-                foreach (Component c in t.go.components.ToArray())
-                    if (c is IPointerEnterHandler h && (!(c is Behaviour b) || b.isActiveAndEnabled))
-                    {
-                        try { h.OnPointerEnter(data); }
-                        catch (Exception e) { Write(e); }
-                    }
+            foreach (Component c in target.components.ToArray())
+                if (c is IPointerEnterHandler h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                {
+                    try { h.OnPointerEnter(data); }
+                    catch (Exception e) { Write(e); }
+                }
         }
 
         // ---------------------------------------------------------------- start-up and logging
@@ -212,7 +207,7 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- messages
 
-        sealed class Msgs { public Func<MonoBehaviour, object> Awake, OnEnable, Start, Update, OnDisable, OnDestroy; }
+        sealed class Msgs { public Func<MonoBehaviour, object> Awake, Start, Update, OnDestroy; }
         static readonly Dictionary<Type, Msgs> msgCache = new Dictionary<Type, Msgs>();
         static readonly Dictionary<(Type, string), Func<MonoBehaviour, object>> methodCache = new Dictionary<(Type, string), Func<MonoBehaviour, object>>();
 
@@ -222,8 +217,7 @@ namespace UnityEngine
             if (!msgCache.TryGetValue(t, out Msgs m))
                 msgCache[t] = m = new Msgs
                 {
-                    Awake = Method(t, "Awake"), OnEnable = Method(t, "OnEnable"), Start = Method(t, "Start"),
-                    Update = Method(t, "Update"), OnDisable = Method(t, "OnDisable"), OnDestroy = Method(t, "OnDestroy")
+                    Awake = Method(t, "Awake"), Start = Method(t, "Start"), Update = Method(t, "Update"), OnDestroy = Method(t, "OnDestroy")
                 };
             return m;
         }
@@ -261,12 +255,6 @@ namespace UnityEngine
             Send(b, m.Awake);
         }
 
-        internal static void EnabledChanged(Behaviour b)
-        {
-            if (b is MonoBehaviour mb && mb.awoken && !mb.destroyed && !mb.go.isAsset && mb.go.activeInHierarchy)
-                Send(mb, mb.enabled ? Messages(mb).OnEnable : Messages(mb).OnDisable);
-        }
-
         internal static void ActivationChanged(GameObject g, bool was)
         {
             if (g.isAsset || cloning || was == g.activeInHierarchy) return;
@@ -275,16 +263,8 @@ namespace UnityEngine
                 foreach (Component c in node.components.ToArray())
                 {
                     if (!(c is MonoBehaviour b) || b.destroyed || node.activeInHierarchy != now) continue;
-                    if (now)
-                    {
-                        if (!b.awoken) Wake(b);
-                        if (b.enabled && !b.destroyed) Send(b, Messages(b).OnEnable);
-                    }
-                    else
-                    {
-                        if (b.awoken && b.enabled) Send(b, Messages(b).OnDisable);
-                        StopRoutines(b);
-                    }
+                    if (!now) StopRoutines(b);
+                    else if (!b.awoken) Wake(b);
                 }
         }
 
@@ -365,10 +345,7 @@ namespace UnityEngine
             c.go = g;
             g.components.Add(c);
             if (c is MonoBehaviour b && !g.isAsset && !cloning && g.activeInHierarchy)
-            {
                 Wake(b);
-                if (b.enabled && !b.destroyed) Send(b, Messages(b).OnEnable);
-            }
             return c;
         }
 
@@ -396,13 +373,7 @@ namespace UnityEngine
         internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.go;
-            if (src == null)
-            {
-                Object copy = original.ShallowCopy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).go;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> sources = new List<Component>();
             GameObject root;
@@ -478,7 +449,6 @@ namespace UnityEngine
             serializableCache[t] = false;
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) ok = true;
             else if (t.IsArray) ok = t.GetArrayRank() == 1 && !t.GetElementType().IsArray && Storable(t.GetElementType());
-            else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) ok = Storable(t.GetGenericArguments()[0]);
             else ok = !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t)
                     && !(t.Namespace ?? "").StartsWith("System") && t.IsDefined(typeof(SerializableAttribute), false);
             return serializableCache[t] = ok;
@@ -494,12 +464,6 @@ namespace UnityEngine
             {
                 Array r = Array.CreateInstance(t.GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), map, depth), i);
-                return r;
-            }
-            if (v is IList l)
-            {
-                IList r = (IList)Activator.CreateInstance(t);
-                foreach (object x in l) r.Add(CopyValue(x, map, depth));
                 return r;
             }
             if (depth > 10) return null;
@@ -530,42 +494,20 @@ namespace UnityEngine
 
         static void DestroyNow(Object o)
         {
-            if (!o) return;
-            if (o is GameObject g)
-            {
-                List<GameObject> nodes = Tree(g, true);
-                if (!g.isAsset)
-                {
-                    foreach (GameObject n in nodes)
-                        if (n.activeInHierarchy)
-                            foreach (Component c in n.components.ToArray())
-                                if (c is MonoBehaviour b && b.awoken && b.enabled && !b.destroyed) Send(b, Messages(b).OnDisable);
-                    foreach (GameObject n in nodes)
-                        foreach (Component c in n.components.ToArray())
-                            if (c is MonoBehaviour b && b.awoken && !b.destroyed) Send(b, Messages(b).OnDestroy);
-                }
-                if (g.tr.parentT != null) g.tr.parentT.children.Remove(g.tr);
-                else roots.Remove(g.tr);
+            if (!(o is GameObject g) || !g) return;
+            List<GameObject> nodes = Tree(g, true);
+            if (!g.isAsset)
                 foreach (GameObject n in nodes)
-                {
-                    foreach (Component c in n.components) c.destroyed = true;
-                    n.destroyed = true;
-                    all.Remove(n);
-                }
-            }
-            else if (o is Transform)
-                Debug.LogError("Can't destroy Transform component of '" + o.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-            else if (o is Component c)
+                    foreach (Component c in n.components.ToArray())
+                        if (c is MonoBehaviour b && b.awoken && !b.destroyed) Send(b, Messages(b).OnDestroy);
+            if (g.tr.parentT != null) g.tr.parentT.children.Remove(g.tr);
+            else roots.Remove(g.tr);
+            foreach (GameObject n in nodes)
             {
-                if (c is MonoBehaviour b && b.awoken && !c.go.isAsset)
-                {
-                    if (b.isActiveAndEnabled) Send(b, Messages(b).OnDisable);
-                    Send(b, Messages(b).OnDestroy);
-                }
-                c.destroyed = true;
-                c.go.components.Remove(c);
+                foreach (Component c in n.components) c.destroyed = true;
+                n.destroyed = true;
+                all.Remove(n);
             }
-            else o.destroyed = true;
         }
 
         // ---------------------------------------------------------------- scenes

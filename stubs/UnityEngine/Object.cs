@@ -13,13 +13,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value; } }
 
-        internal Object ShallowCopy()
-        {
-            Object o = (Object)MemberwiseClone();
-            o.instanceId = ++nextId;
-            return o;
-        }
-
         internal static bool Alive(Object o) { return (object)o != null && !o.destroyed; }
 
         public static implicit operator bool(Object o) { return Alive(o); }
@@ -130,16 +123,7 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
 
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                EngineHost.EnabledChanged(this);
-            }
-        }
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
         public bool isActiveAndEnabled { get { return m_Enabled && !destroyed && go != null && go.activeInHierarchy; } }
     }

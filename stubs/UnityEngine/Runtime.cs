@@ -109,7 +109,6 @@ namespace UnityEngine
             if (typeof(T) == typeof(TextAsset)) made = LoadText(path);
             else if (typeof(T) == typeof(Sprite)) made = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f), 100f);
             else if (typeof(T) == typeof(AudioClip)) made = new AudioClip();
-            else if (typeof(T) == typeof(Texture2D)) made = new Texture2D(1, 1);
             if (made == null) return null;
             made.name = assetName;
             cache[key] = made;
