@@ -360,7 +360,8 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 			Inventory.SetLevelStars(TELROZOLevel.CurrentLevelInfo.ID, star_count);
 		}	
 
-		best_score = cur_points;
+		if(cur_points > best_score)
+			best_score = cur_points;
 		best_score_text.text = string.Format(DB.COPY.level_complete_bestscore.copy, best_score.FormattedCurrency());
 
 		TELROZOLevel.remainingMoves = 0;

@@ -184,6 +184,7 @@ public class TELROZOSettingsWindow : MonoBehaviour, IBackButton
     public void LoadLanguageSelectScene()
     {
         fader.gameObject.SetActive(true);
+        fader.onFadedOut = null;
         fader.FadeOut();
         // The 1 s delay lets the fade-out play before the scene changes. Invoke looks up the
         // method by name, so renaming LoadLanguageSelectSceneDelayed stops this call.
@@ -272,7 +273,7 @@ public class TELROZOSettingsWindow : MonoBehaviour, IBackButton
         float cur_volume = TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Ambient);
         while (cur_volume > 0.0f)
         {
-            cur_volume -= (Time.deltaTime * fade_time * 60);
+            cur_volume -= (Time.deltaTime * fade_time);
             if (cur_volume < 0.0f) cur_volume = 0.0f;
             AudioListener.volume = cur_volume;
             yield return new WaitForEndOfFrame();

@@ -93,6 +93,9 @@ public class SettingsTests
 		Assert.True(EngineHost.RunUntil(() => AudioListener.volume == 0f));
 		Assert.True(EngineHost.RunUntil(() => AudioListener.volume == 0.6f));
 		Assert.True(EngineHost.RunUntil(() => !w.fader.gameObject.activeSelf));
+		w.LoadLanguageSelectScene();
+		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "_5_LanguageSelect"));
+		Assert.Equal(0.6f, AudioListener.volume);
 	}
 
 	[Fact]

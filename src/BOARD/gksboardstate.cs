@@ -204,7 +204,7 @@ namespace BOARD
 
             if (Input.touchCount == 0 && selected_items != null && selected_items.Count > 0)
             {
-                for (int index = 0; index < selected_items.Count; index++)
+                while (selected_items.Count > 0)
                 {
                     selected_items[0].Unselect();
                     selected_items.RemoveAt(0);
