@@ -32,6 +32,10 @@ public class LevelVictoryTests
 		screen.stars[0].OnStarSettled();
 		Assert.True(screen.stars[1].star_full.activeSelf);
 		Assert.False(screen.stars[2].star_full.activeSelf);
+		TELROZOLevel.selected_map = 1;
+		SceneManager.LoadScene("_3_GameScene");
+		TELROZOLevelVictory next = TELROZOLevelVictory.SpawnInstance();
+		Assert.True(EngineHost.RunUntil(() => next.stars[0].star_full.activeSelf));
 	}
 
 	[Fact]
