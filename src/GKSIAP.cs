@@ -93,15 +93,15 @@ public class GKSIAP : MonoBehaviour, IBackButton
 		header.text = DB.COPY.iap_coins_title.copy;
 		for (int i = 0; i < coins.Length; i++)
 		{		
-			foreach (AN_Product gpt in AN_Billing.Inventory.Products)
+			foreach (AN_Product product in AN_Billing.Inventory.Products)
 			{
-				AN_Logger.Log("product.ProductId: " + gpt.ProductId);
+				AN_Logger.Log("product.ProductId: " + product.ProductId);
 
-				Debug.Log("ANDROID gpt.SKU " + gpt.ProductId + " DB.IAP[i].googleid : " + DB.IAP[i].googleid + " gpt.LocalizedPrice: " + gpt.Price);
-				if (gpt.ProductId == DB.IAP[i].googleid)
+				Debug.Log("ANDROID gpt.SKU " + product.ProductId + " DB.IAP[i].googleid : " + DB.IAP[i].googleid + " gpt.LocalizedPrice: " + product.Price);
+				if (product.ProductId == DB.IAP[i].googleid)
 				{
 					TextMeshProUGUI priceString = coins[i].price_locked;
-					string price = gpt.Price;
+					string price = product.Price;
 					priceString.text = price;
 					coins[i].price.text = priceString.text;
 				}

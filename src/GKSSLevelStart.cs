@@ -85,7 +85,7 @@ public class GKSSLevelStart : MonoBehaviour , IBackButton {
         int cycle = 0;
         int shown_count = 0;
 
-        int wi = -1;
+        int wave_index = -1;
 
         string[] rates = DB.LEVEL_DATA[TELROZOLevel.CurrentLevelInfo.ID].EnemyAttackRate.Split('|');
 
@@ -93,7 +93,7 @@ public class GKSSLevelStart : MonoBehaviour , IBackButton {
 
             // The index advances before any skip so that it stays aligned with rates even for
             // entries that are skipped.
-            wi++;
+            wave_index++;
 
             if (code == "NONE" || code == string.Empty) {
                 continue;
@@ -106,7 +106,7 @@ public class GKSSLevelStart : MonoBehaviour , IBackButton {
             // The rates entry is looked up by the same index as the wave, so rates needs at least
             // as many '|'-separated parts as there are waves. IndexOf == 0 matches only a leading
             // "99", so a rate such as "199" is still counted.
-            if (rates[wi].IndexOf("99") == 0) {//don't count spawning walls (index of as compared to contains)
+            if (rates[wave_index].IndexOf("99") == 0) {//don't count spawning walls (index of as compared to contains)
                 continue;
             }
 
@@ -157,20 +157,20 @@ public class GKSSLevelStart : MonoBehaviour , IBackButton {
 
         // Destroy is deferred to the end of the frame, so the old children are still in the
         // hierarchy while the new ones are added.
-        int ci = 0;
+        int child_index = 0;
         if (element_group_object.transform.childCount > 0) {
-            ci = element_group_object.transform.childCount - 1;
+            child_index = element_group_object.transform.childCount - 1;
 
-            for (; ci >= 0; --ci) {
-                Destroy(element_group_object.transform.GetChild(ci).gameObject);
+            for (; child_index >= 0; --child_index) {
+                Destroy(element_group_object.transform.GetChild(child_index).gameObject);
             }
         }
 
         if (goal_element_object.transform.childCount > 0) {
-            ci = goal_element_object.transform.childCount - 1;
+            child_index = goal_element_object.transform.childCount - 1;
 
-            for (; ci >= 0; --ci) {
-                Destroy(goal_element_object.transform.GetChild(ci).gameObject);
+            for (; child_index >= 0; --child_index) {
+                Destroy(goal_element_object.transform.GetChild(child_index).gameObject);
             }
         }
 

@@ -159,7 +159,7 @@ public class GPBottomScroll : MonoBehaviour
         if (GAME.GKSGAMESTATEBASE.Instance.CurrentState != GAME.GameState.IDLE) return;
 
         // Read before powerup may be cleared below; used for the analytics event.
-        string test = powerup.id.ToString();
+        string powerup_id = powerup.id.ToString();
         UpdateStock(-1);
         // At zero the stock entry and this inventory slot are both cleared.
         if (stock > 0)
@@ -177,6 +177,6 @@ public class GPBottomScroll : MonoBehaviour
         // Cleared only after SpawnPowerup, which reads this slot with its powerup still set.
         if (stock <= 0) powerup = null;
         Inventory.SaveInventory();
-        TELROZOGoogleAnalithics.CreateGameEvent(eGALabels.Used_Powerup, 1, test, false);
+        TELROZOGoogleAnalithics.CreateGameEvent(eGALabels.Used_Powerup, 1, powerup_id, false);
     }
 }

@@ -48,7 +48,7 @@ public class GoalPreview : MonoBehaviour
 
         // Indexes goal_labels for MINTILES, MAXKILLS and CLEAR, so those enum values must fall
         // within its four entries.
-        int ii = (int)objective;
+        int label_index = (int)objective;
 
         switch (objective)
         {
@@ -81,11 +81,11 @@ public class GoalPreview : MonoBehaviour
                 }
                 // string.Format ignores arguments a label does not use, e.g. "Find {0}" shows only
                 // the value.
-                goal_text.text = string.Format(goal_labels[ii], value, specify.ToUpper());
+                goal_text.text = string.Format(goal_labels[label_index], value, specify.ToUpper());
                 break;
             case LevelObjectiveTypes.MAXKILLS:
                 goal_icon.sprite = maxkills;
-                goal_text.text = string.Format(goal_labels[ii], value);
+                goal_text.text = string.Format(goal_labels[label_index], value);
                 break;
             case LevelObjectiveTypes.COLLECT:
                 // COLLECT text comes from localised copy per item. An unlisted item leaves both
@@ -135,7 +135,7 @@ public class GoalPreview : MonoBehaviour
                         goal_icon.sprite = poison_clear;
                         break;
                 }
-                goal_text.text = string.Format(goal_labels[ii], specify);
+                goal_text.text = string.Format(goal_labels[label_index], specify);
                 break;
         }
 

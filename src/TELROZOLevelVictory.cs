@@ -98,7 +98,7 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 	{
 		BackButtonScanner.current_focus = Focus;
 		RegisterBackButton();
-		TELROZOStarAward.cueue = new List<TELROZOStarAward>();
+		TELROZOStarAward.queue = new List<TELROZOStarAward>();
 		TELROZOStarAward.busy = false;
 		// Both start true so the first, non-video coin shower neither waits nor is skipped.
 		// CoinShower clears them when it ends.
@@ -305,19 +305,19 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 		int[] dividers = { 1, 30, 60, 120, 180 }; // += should be small enough times to give the appearance of the counter slowing down
 
 
-		int rows = limits.Length;
+		int limit_index = limits.Length;
 		
 		// Picks the highest limit at or below source. limits[0] is never tested, so anything under
-		// 120 falls through to row 0.
-		while(--rows > 0)
+		// 120 falls through to index 0.
+		while(--limit_index > 0)
 		{
-			if(limits[rows] <= source)
+			if(limits[limit_index] <= source)
 				break;
 		}
 		
 		// Examples: 50 gives 1 per frame, 120 gives 120/30 = 4, and 5000 gives 5000/60 = 83. A
 		// count of 120 or more is never below 4, so the step is never 0.
-		count_incrementer = rows == 0 ? 1 : source / dividers[rows];
+		count_incrementer = limit_index == 0 ? 1 : source / dividers[limit_index];
 	}
 
 	public void SkipTheEntireThing()
@@ -587,12 +587,12 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 	IEnumerator AnimateCoinToTarget(Transform source, Vector3 destination, float time, bool gold_bonus = true)
 	{
-		Vector3 current_time = Vector3.zero;
+		Vector3 velocity = Vector3.zero;
 
 		// Each coin counts towards the tally only once it is within 10 units of the target.
 		while(Vector3.Distance(source.position, destination) > 10f)
 		{
-			source.position = Vector3.SmoothDamp(source.position, destination, ref current_time, time);
+			source.position = Vector3.SmoothDamp(source.position, destination, ref velocity, time);
 			yield return 0;
 		}
 		

@@ -9,7 +9,7 @@ using UnityEngine;
 public class TELROZOStarAward : MonoBehaviour
 {
     public static bool busy = false;
-    public static List<TELROZOStarAward> cueue = null;
+    public static List<TELROZOStarAward> queue = null;
     public Animator animator;
     public GameObject star_full;
     public GameObject sun_beam;
@@ -22,9 +22,9 @@ public class TELROZOStarAward : MonoBehaviour
     {
         // Reset here and set true only once the queue empties.
         victory_screen.stars_completed = false;
-        if (cueue == null)
+        if (queue == null)
         {
-            cueue = new List<TELROZOStarAward>();
+            queue = new List<TELROZOStarAward>();
         }
         audiosource = GetComponent<AudioSource>();
         audiosource.clip = TELROZOAudioLoader.Instance.GetSelectedTrack(star_sound);
@@ -41,7 +41,7 @@ public class TELROZOStarAward : MonoBehaviour
     {
         // A star received while another is animating waits in the queue until OnStarSettled
         // reaches it.
-        cueue.Add(this);
+        queue.Add(this);
         if (busy == false)
         {
             SpawnStar();
@@ -64,10 +64,10 @@ public class TELROZOStarAward : MonoBehaviour
     {
         StartCoroutine(ScaleDownSunBeam());
         busy = false;
-        cueue.RemoveAt(0);
-        if (cueue.Count > 0)
+        queue.RemoveAt(0);
+        if (queue.Count > 0)
         {
-            cueue[0].SpawnStar();
+            queue[0].SpawnStar();
         }
         else
         {

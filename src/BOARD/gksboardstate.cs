@@ -156,8 +156,8 @@ namespace BOARD
             StateTest = new mbsStateMachineLeech<BoardState>(State);
 
             // Add extra states here
-            for (BoardState dets = BoardState.BUILD_BOARD; dets < BoardState.NUM_STATES; dets++)
-                StateTest.AddState(dets);
+            for (BoardState state = BoardState.BUILD_BOARD; state < BoardState.NUM_STATES; state++)
+                StateTest.AddState(state);
 
             // special actions
             StateTest.AddState(BoardState.IDLE, DoStateIDLE);
@@ -452,9 +452,9 @@ namespace BOARD
             {
                 for (int col = 0; col < cols; col++)
                 {
-                    TELROZOTile dir = grid[col, row];
+                    TELROZOTile tile = grid[col, row];
 
-                    if (null != dir && !dir.isSolid && dir.tile_type.TileType != DBTypes.TILES.eTileType.OBSTACTLE && dir.tile_type.TileType != DBTypes.TILES.eTileType.EMPTY)
+                    if (null != tile && !tile.isSolid && tile.tile_type.TileType != DBTypes.TILES.eTileType.OBSTACTLE && tile.tile_type.TileType != DBTypes.TILES.eTileType.EMPTY)
                     {
                         if (grid[col, row].checkForDiagonalFall(col, row, true))
                             check_slide = false;
@@ -1257,7 +1257,7 @@ namespace BOARD
             int col = currentTile.grid_index_col;
             int row = currentTile.grid_index_row;
 
-            int tile = 0;
+            int position = 0;
             int increment = 0;
 
             float dest_del = 0;
@@ -1278,7 +1278,7 @@ namespace BOARD
 
                 for (int dir = -1; dir <= 1; dir += 2)
                 {
-                    tile = horizontal ? col + increment * dir : row + increment * dir;
+                    position = horizontal ? col + increment * dir : row + increment * dir;
 
                     if (dir == -1 && rejected_left)
                         continue;
@@ -1287,9 +1287,9 @@ namespace BOARD
                         continue;
 
                     if (horizontal)
-                        currentTile = GetTileAt(tile, row);
+                        currentTile = GetTileAt(position, row);
                     else
-                        currentTile = GetTileAt(col, tile);
+                        currentTile = GetTileAt(col, position);
 
                     if (null != currentTile)
                     {
