@@ -42,8 +42,6 @@ namespace DBTypes
     {
         public string Name;
         public int Price;
-
-        public string id { get { return ID; } }
     }
 
     [Serializable]

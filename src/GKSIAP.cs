@@ -86,7 +86,7 @@ public class GKSIAP : MonoBehaviour, IBackButton
 		TELROZOModalBackground.popups_active = TELROZOLevelGameOver.revive_screen_open ? 1 : 0;
 		//Fix Modal back
 		if(TELROZOModalBackground.Instance){
-			(TELROZOModalBackground.Instance).transform.SetAsLastSibling();
+			TELROZOModalBackground.Instance.transform.SetAsLastSibling();
 			TELROZOModalBackground.EnableModal();
 		}
 		
@@ -101,8 +101,7 @@ public class GKSIAP : MonoBehaviour, IBackButton
 				if (product.ProductId == DB.IAP[i].googleid)
 				{
 					TextMeshProUGUI priceString = coins[i].price_locked;
-					string price = product.Price;
-					priceString.text = price;
+					priceString.text = product.Price;
 					coins[i].price.text = priceString.text;
 				}
 			}

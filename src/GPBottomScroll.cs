@@ -159,7 +159,7 @@ public class GPBottomScroll : MonoBehaviour
         if (GAME.GKSGAMESTATEBASE.Instance.CurrentState != GAME.GameState.IDLE) return;
 
         // Read before powerup may be cleared below; used for the analytics event.
-        string powerup_id = powerup.id.ToString();
+        string powerup_id = powerup.ID;
         UpdateStock(-1);
         // At zero the stock entry and this inventory slot are both cleared.
         if (stock > 0)

@@ -77,8 +77,7 @@ public class TELROZOLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButt
 
 	public static TELROZOLevelVictory SpawnInstance()
 	{
-		TELROZOLevelVictory	instance = Instantiate(Resources.Load<TELROZOLevelVictory>("Screens/LevelVictory"));
-		return instance;
+		return Instantiate(Resources.Load<TELROZOLevelVictory>("Screens/LevelVictory"));
 	}
 
 	void HideShamus()

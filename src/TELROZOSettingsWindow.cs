@@ -70,8 +70,7 @@ public class TELROZOSettingsWindow : MonoBehaviour, IBackButton
 
     public static TELROZOSettingsWindow SpawnInstance()
     {
-        TELROZOSettingsWindow _instance = Object.Instantiate(Resources.Load<TELROZOSettingsWindow>("Prefabs/Options")) as TELROZOSettingsWindow;
-        return _instance;
+        return Object.Instantiate(Resources.Load<TELROZOSettingsWindow>("Prefabs/Options"));
     }
     private eBackButtonFocus PreviousFocus;
     public eBackButtonFocus Focus = eBackButtonFocus.Pregame;

@@ -717,11 +717,6 @@ namespace BOARD
             {
                 DebugTileState("DoStateDROP_TILES");
             }
-            int[] col_counter = new int[rows];
-            for (int i = 0; i < col_counter.Length; i++)
-            {
-                col_counter[i] = cols - 1;
-            }
             bool finished_applying_gravity = true;
 
             // Tiles are moved bottom up so a falling tile never runs into one above that has not
@@ -873,7 +868,7 @@ namespace BOARD
             }
             else if (index != -1)
             {
-                for (int removeIndex = index + 1; removeIndex < selected_items.Count; removeIndex--, removeIndex++)
+                for (int removeIndex = index + 1; removeIndex < selected_items.Count;)
                 {
                     TELROZOTile previousTileInChain = GetTileAt(selected_items[removeIndex].grid_index_col, selected_items[removeIndex].grid_index_row);
                     previousTileInChain.Unselect();
@@ -1059,11 +1054,10 @@ namespace BOARD
 
                 if (null != make_special)
                 {
-                    TILES tile = make_special;
                     int new_col = selected_items[selected_items.Count - 1].grid_index_col;
                     int new_row = selected_items[selected_items.Count - 1].grid_index_row;
 
-                    SetTileAt(new_col, new_row, tile);
+                    SetTileAt(new_col, new_row, make_special);
 
                     TELROZOTile fillInTile = selected_items[selected_items.Count - 1];
                     fillInTile.Unselect();
@@ -1397,18 +1391,17 @@ namespace BOARD
         {
             bool doneStocking = false;
 
-            TELROZOTile[,] tempGrid = grid;
             // These shadow the fields and come from the array: dimension 0 is columns and 1 is
             // rows, matching grid[col, row].
-            int cols = tempGrid.GetLength(0);
-            int rows = tempGrid.GetLength(1);
+            int cols = grid.GetLength(0);
+            int rows = grid.GetLength(1);
 
             TELROZOTile gridTile;
             for (int indexColl = 0; indexColl < cols; indexColl++)
             {
                 for (int indexRow = 0; indexRow < rows; indexRow++)
                 {
-                    gridTile = tempGrid[indexColl, indexRow];
+                    gridTile = grid[indexColl, indexRow];
                     if (gridTile != null && gridTile.InfectionType == ENEMIES.eSpecialAttacks.FIRE)
                     {
                         UIFireTile fireTile = gridTile.fire_tile;
@@ -1432,15 +1425,14 @@ namespace BOARD
         public void SpreadDisease()
         {
             TELROZOTile gridTile;
-            TELROZOTile[,] tempGrid = grid;
-            int cols = tempGrid.GetLength(0);
-            int rows = tempGrid.GetLength(1);
+            int cols = grid.GetLength(0);
+            int rows = grid.GetLength(1);
 
             for (int indexColl = 0; indexColl < cols; indexColl++)
             {
                 for (int indexRow = 0; indexRow < rows; indexRow++)
                 {
-                    gridTile = tempGrid[indexColl, indexRow];
+                    gridTile = grid[indexColl, indexRow];
                     if (gridTile != null && gridTile.InfectionType == ENEMIES.eSpecialAttacks.SLIME && slimers_destroyed == 0)
                     {
                         List<TELROZOTile> infectedTilesInReach = new List<TELROZOTile>()

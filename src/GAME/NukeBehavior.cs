@@ -73,14 +73,10 @@ namespace GAME
 
 			if (!target_hero)
 			{
-				Vector3 newPos = transform.position;
-				newPos.Set(0f, 0f, TELROZOLevel.currentlyTargetedEnemy.transform.position.z - 100f);
 				nuke_image.position = new Vector3(TELROZOLevel.currentlyTargetedEnemy.transform.position.x , 800f, 0f);
 			}
 			else
 			{
-				Vector3 newPos = transform.position;
-				newPos.Set(0f, 0f, TELROZOCharacterHero.Instance.transform.position.z - 100f);
 				nuke_image.position = new Vector3(TELROZOCharacterHero.Instance.transform.position.x , 800f, 0f);
 			}
 		}

@@ -33,7 +33,6 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
         public static float Distance(Vector3 a, Vector3 b) { Vector3 d = a - b; return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
