@@ -209,7 +209,7 @@ public class GKSSLevelStart : MonoBehaviour , IBackButton {
             if (UIUtilities.CheckIphoneX()) {
                 RectTransform t = clone.GetComponent<RectTransform>();
                 if (t != null) {
-                    t.localScale = new Vector3(1, 1, 1);
+                    t.localScale = Vector3.one;
                 }
             }
         }

@@ -165,7 +165,7 @@ public class TELROZOTile : MonoBehaviour, IPointerEnterHandler
     {
         isSelected = false;
         StopAllCoroutines();
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
         speed_line.gameObject.SetActive(false);
 
         TELROZOTileWhiteTileDispute white_tile = GetComponent<TELROZOTileWhiteTileDispute>();

@@ -1017,7 +1017,7 @@ namespace BOARD
             {
                 selection.Unselect();
                 Transform tileTransform = GetTileAt(selection.grid_index_col, selection.grid_index_row).transform;
-                tileTransform.localScale = new Vector3(1, 1, 1);
+                tileTransform.localScale = Vector3.one;
             }
             selected_items.Clear();
         }
